@@ -41,16 +41,19 @@ public enum WormSound
 /// </summary>
 public enum RoomGameInfoFlags
 {
+    NONE                    = 0,
     ROOM_FLIP_GRAV			= 1 << 0,
     ROOM_SHOW_ARROW			= 1 << 1,
     ROOM_HAS_STRANGE_PATH	= 1 << 2,
     ROOM_SHOW_HIGH_SCORE    = 1 << 3,
     ROOM_IS_DARK            = 1 << 4,
     ROOM_INTRO_END          = 1 << 5,
+    ROOM_ENABLE_SCORE       = 1 << 6,
 };
 
 public enum RoomMapInfoFlags
 {
+    NONE                    = 0,
     ROOM_USED               = 1 << 0 ,
     ROOM_EXPLORED			= 1 << 1 ,
     ROOM_ON_SCREEN			= 1 << 2 ,
@@ -59,6 +62,8 @@ public enum RoomMapInfoFlags
     ROOM_EXIT_BOTTOM		= 1 << 5 ,
     ROOM_EXIT_LEFT			= 1 << 6 ,
     ROOM_HAS_LARGE_TILES    = 1 << 7 ,
+    ROOM_OPEN_UP            = 1 << 8 ,
+    OPEN_ROOM_FOR_LARGE_TILE = 1 << 9 ,
 };
 
 public enum MissionIcon

@@ -221,7 +221,7 @@ public class InfoHolder : MonoBehaviour {
 	public void setItemInfo(StoreItem storeItem)
 	{
 		int id = storeItem.IdNum;
-		if(storeItem.StoreId == StoreSectionManager.StoreType.STORE_GEAR)
+		if(storeItem.StoreId == StoreSectionManager.StoreType.STORE_ITEMS)
 		{
 			itemInfo[id].purchased = storeItem.IsPurchased;
 			itemInfo[id].active = storeItem.IsEquipped;

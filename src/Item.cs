@@ -6,6 +6,11 @@ using UnityEngine;
 /// </summary>
 public class Item
 {
+    /// <summary>
+    /// Item indices, in the order of the item tile types and the store.
+    /// </summary>
+    public enum ItemType { GAS_TANK, ICE_TOUCH, SLOW_SPICE, BOMB_DROP, SPRING_SHOES, BLOCK_2_COIN, DRILL, COIN_MAGNET, SKUNK_JUICE, COFFEE };
+
     private Player player;
     private Worm worm;
     public SoundManager SM;

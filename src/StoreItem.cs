@@ -317,7 +317,7 @@ public class StoreItem : MonoBehaviour {
 			subItems[i].checkCanBuy();
 		}
 		// Only power-ups record ItemJustUnlocked.
-		if(storeId == StoreSectionManager.StoreType.STORE_POWERUPS){
+		if(storeId == StoreSectionManager.StoreType.STORE_ITEMS){
 			infoHolder.ItemJustUnlocked = idNum;
 		}
 		SM.playPurchase();

@@ -78,7 +78,8 @@ public class Worm {
 	private float recoilTimer; //smacked in face, it recoils and moves back; can't chase player
 	private float recoilAngle;
 	//remembers position and body angles to calculate movement of body segments
-	private segmentInfo[] segments = new segmentInfo[190];
+	public const int NUM_SEGMENT = 190;
+	private segmentInfo[] segments = new segmentInfo[NUM_SEGMENT];
 	//counts the moves so the segments only shift every second move
 	private int segmentMoves; 
 	private float distanceTraveled;
