@@ -325,15 +325,13 @@ namespace UnityEngine
 			return copy;
 		}
 
-		static readonly Assembly engine = typeof(Object).Assembly;
-
 		// The engine copies a script's serialised fields (the public ones not marked NonSerialized);
 		// the engine's and toolkit's own components are copied whole.
 		static void copyFields(Component from, Component to, Dictionary<Object, Object> map)
 		{
 			for (Type t = from.GetType(); t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
 			{
-				bool whole = t.Assembly == engine;
+				bool whole = t.Namespace == "UnityEngine" || t.Name.StartsWith("tk2d");
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
 					if (whole || (f.IsPublic && (f.Attributes & FieldAttributes.NotSerialized) == 0 && serialisable(f.FieldType)))
