@@ -257,7 +257,7 @@ namespace UnityEngine
 		public void SetActive(bool value)
 		{
 			selfActive = value;
-			if (value && inScene && activeInHierarchy)
+			if (value && inScene && !Scene.building && activeInHierarchy)
 			{
 				Scene.awaken(this);
 			}
