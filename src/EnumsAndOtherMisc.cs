@@ -66,6 +66,17 @@ public enum RoomMapInfoFlags
     OPEN_ROOM_FOR_LARGE_TILE = 1 << 9 ,
 };
 
+/// <summary>
+/// Names of the area numbers (Tile.area, the warp targets). Area 0 is the intro and 5 the warp zone.
+/// </summary>
+public enum Area
+{
+    LIMESTONE = 1,
+    SAPPHIRE = 2,
+    CITRINE = 3,
+    EMERALD = 4,
+};
+
 public enum MissionIcon
 {
     MISSION_ICON_GRUBY,
