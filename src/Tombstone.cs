@@ -1,0 +1,7 @@
+/// <summary>
+/// A marker left in the map; GameManager and SpriteManager only keep lists of them, and nothing
+/// places one yet.
+/// </summary>
+public class Tombstone
+{
+}
