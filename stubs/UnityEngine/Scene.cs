@@ -334,7 +334,7 @@ namespace UnityEngine
 				bool whole = t.Namespace == "UnityEngine" || t.Name.StartsWith("tk2d");
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (whole || (f.IsPublic && (f.Attributes & FieldAttributes.NotSerialized) == 0 && serialisable(f.FieldType)))
+					if (whole || (f.IsPublic && !f.IsDefined(typeof(NonSerializedAttribute)) && serialisable(f.FieldType)))
 					{
 						f.SetValue(to, remap(f.GetValue(from), map));
 					}
