@@ -8,7 +8,7 @@ using UnityEngine;
 /// into the input devices' state and fixed-step frames. Arguments: --debug turns on the game's
 /// debug keys; a file name reads the commands from that file instead of standard input.
 /// </summary>
-static class Program
+public static class Program
 {
 	const string Help = "commands: run N | press KEY | hold KEY N | swipe up|down|left|right|upleft|upright|downleft|downright"
 		+ " | click BUTTON [Nth] | stick X Y | joysticks [NAME,NAME...] | screen | quit";
@@ -42,7 +42,7 @@ static class Program
 			{
 				break;
 			}
-			if (!command(words))
+			if (!Do(line))
 			{
 				Console.WriteLine("? " + line.Trim() + "   (" + Help + ")");
 			}
@@ -50,8 +50,14 @@ static class Program
 		return 0;
 	}
 
-	static bool command(string[] w)
+	/// <summary>Carries out one command line; false if it isn't one.</summary>
+	public static bool Do(string line)
 	{
+		string[] w = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+		if (w.Length == 0)
+		{
+			return false;
+		}
 		string rest = string.Join(" ", w, 1, w.Length - 1);
 		int n;
 		switch (w[0])
@@ -89,7 +95,7 @@ static class Program
 				Input.SetJoystickNames(rest == "" ? new string[0] : rest.Split(','));
 				return true;
 			case "screen":
-				screen();
+				Console.Write(ScreenText());
 				return true;
 		}
 		return false;
@@ -171,13 +177,14 @@ static class Program
 
 	/// <summary>In place of a screen: the scene, the pictures GUI drew, the active texts a camera
 	/// sees (the others counted), the death caption and the active buttons with the frame each shows.</summary>
-	static void screen()
+	public static string ScreenText()
 	{
-		Console.WriteLine("scene: " + EngineHost.LoadedScene);
+		System.Text.StringBuilder shown = new System.Text.StringBuilder();
+		shown.AppendLine("scene: " + EngineHost.LoadedScene);
 		List<string> drawn = GUI.DrawnLastFrame();
 		if (drawn.Count > 0)
 		{
-			Console.WriteLine("pictures: " + string.Join(", ", drawn));
+			shown.AppendLine("pictures: " + string.Join(", ", drawn));
 		}
 		List<string> buttons = new List<string>();
 		int unseen = 0;
@@ -186,7 +193,7 @@ static class Program
 			tk2dTextMesh t = go.GetComponent<tk2dTextMesh>();
 			if (t != null && t.text != "" && go.renderer.isVisible)
 			{
-				Console.WriteLine("text " + go.name + ": " + t.text.Replace("\n", " / "));
+				shown.AppendLine("text " + go.name + ": " + t.text.Replace("\n", " / "));
 			}
 			else if (t != null && t.text != "")
 			{
@@ -195,7 +202,7 @@ static class Program
 			DeathText death = go.GetComponent<DeathText>();
 			if (death != null)
 			{
-				Console.WriteLine("caption: " + death.sprite.SpriteName);
+				shown.AppendLine("caption: " + death.sprite.SpriteName);
 			}
 			if (go.GetComponent<tk2dButton>() != null)
 			{
@@ -205,11 +212,12 @@ static class Program
 		}
 		if (unseen > 0)
 		{
-			Console.WriteLine("(" + unseen + " more texts out of view)");
+			shown.AppendLine("(" + unseen + " more texts out of view)");
 		}
 		if (buttons.Count > 0)
 		{
-			Console.WriteLine("buttons: " + string.Join(", ", buttons));
+			shown.AppendLine("buttons: " + string.Join(", ", buttons));
 		}
+		return shown.ToString();
 	}
 }

@@ -8,31 +8,17 @@ public class HostTests
 	[Fact]
 	public void GameSceneOpensBehindTheWelcomePictureAndRightStartsARun()
 	{
-		TestEngine.Reset();
-		// A saved best of 30 rooms: past the tutorial, so the welcome picture shows.
-		PlayerPrefs.SetInt("TOTAL_DIST", 30);
-		PlayerPrefs.SetInt("BEST_DISTANCE_0", 30);
-		Scenes.Register();
-		EngineHost.LoadScene("scene");
-		for (int i = 0; i < 30; i++)
-		{
-			EngineHost.RunFrame();
-		}
-		Assert.Contains("welcomePicWindows", GUI.DrawnLastFrame());
+		GameManager gm = TestEngine.StartGame(30);
+		TestEngine.Do("run 30");
+		Assert.Contains("pictures: welcomePicWindows", Program.ScreenText());
 		Assert.Null(GameObject.Find("hudDistanceText"));
 
-		Input.SetKey("RightArrow", true);
-		EngineHost.RunFrame();
-		Player player = GameObject.Find("gameManager").GetComponent<GameManager>().Player;
-		Vector2 start = player.Pos;
-		for (int i = 0; i < 60; i++)
-		{
-			EngineHost.RunFrame();
-		}
-		Input.SetKey("RightArrow", false);
-		Assert.Empty(GUI.DrawnLastFrame());
-		Assert.EndsWith(" m.", GameObject.Find("hudDistanceText").GetComponent<tk2dTextMesh>().text);
-		Assert.StartsWith("x ", GameObject.Find("hudGrubyText").GetComponent<tk2dTextMesh>().text);
-		Assert.NotEqual(start, player.Pos);
+		Vector2 start = gm.Player.Pos;
+		TestEngine.Do("hold Right 60");
+		string screen = Program.ScreenText();
+		Assert.DoesNotContain("pictures:", screen);
+		Assert.Matches("text hudDistanceText: \\d+ m\\.", screen);
+		Assert.Matches("text hudGrubyText: x \\d+", screen);
+		Assert.NotEqual(start, gm.Player.Pos);
 	}
 }
