@@ -1069,6 +1069,7 @@ public class GameManager : MonoBehaviour
 		}
 		
 		
+		inputHelper.update();
 		if (!InfoHolder.ShowingWelcomePic)
 		{
 			if (inputHelper.checkTappedPause() || Input.GetKeyDown(KeyCode.Escape))
@@ -1086,7 +1087,6 @@ public class GameManager : MonoBehaviour
 				
 			// Only during the welcome picture: directional taps toggle the store button highlight,
 			// and confirm acts on whichever sprite is shown.
-			inputHelper.update();
 			
 			if (inputHelper.TappedLeft || inputHelper.TappedUp || inputHelper.TappedDown)
 			{

@@ -122,8 +122,7 @@ public class InputHelper : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// The keyboard result is overwritten on both branches, so P is counted only through
-	/// tappedPause from the last update.
+	/// P or the gamepad's pause button this frame, or tappedPause from the last update.
 	/// </summary>
 	public bool checkTappedPause()
 	{
@@ -133,11 +132,11 @@ public class InputHelper : MonoBehaviour {
 
 		if(!GameManager.useXboxMapping)
 		{
-			hi = Input.GetKeyDown("joystick button 3") || tappedPause;
+			hi = hi || Input.GetKeyDown("joystick button 3") || tappedPause;
 		}
 		else
 		{
-			hi = Input.GetKeyDown("joystick button 7") || tappedPause;
+			hi = hi || Input.GetKeyDown("joystick button 7") || tappedPause;
 		}
 
 
