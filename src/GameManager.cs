@@ -636,10 +636,6 @@ public class GameManager : MonoBehaviour
 		minTimeWelcomePicOnScreen = 0.4f;
 		
 		endGameAward.setup();
-		if (hasBeatenGame)
-		{
-			endGameAward.swapHintsForGameBeaten();
-		}
 		coinsCollected = 0;
 		
 		// Evaluates to 0, so the end-of-run worm stun in killPlayer is zero seconds.
@@ -653,6 +649,10 @@ public class GameManager : MonoBehaviour
 		loadPlayerData();
 		
 		mapManager.HasBeatenGame = hasBeatenGame;
+		if (hasBeatenGame)
+		{
+			endGameAward.swapHintsForGameBeaten();
+		}
 		unlockManager.checkUnlocksAfterLoad(totalDistance);
 		
 		numCoinsInGiantCoin = 30;
@@ -2882,8 +2882,6 @@ public class GameManager : MonoBehaviour
 		deathTextObject.SendMessage("setAnchor", deathTextAnchor);
 		
 		SM.playTextFlySound();
-		
-		endGameAward.reset(endGameAward.DistRank, endGameAward.Coins, endGameAward.BestCoins);
 	}
 	
 	/// <summary>
