@@ -3678,6 +3678,7 @@ public class GameManager : MonoBehaviour
 		}
 		
 		line += "\n";
+		Debug.Log(line);
 	}
 	
 	/// <summary>
