@@ -36,7 +36,7 @@ public class Player
 	private const float BOOST_SPEED = 30f;
 	private const float BOUNCE_SPEED = 40f;
 	private const float CONVEYOR_SPEED = 8f;
-	private const float BLACK_HOLE_PULL = 40f;
+	private const float BLACK_HOLE_PULL = 100f;
 	private const float BLACK_HOLE_RANGE = 12f;
 	private const float DRILL_SPEED = 15f;
 	private const int DRILL_RADIUS = 2;
@@ -78,8 +78,9 @@ public class Player
 	
 	private Vector2 pos;
 	private Vector2 vel;
-	// Pull from applyBlackHoleForce, spent in the next update.
+	// Pull from applyBlackHoleForce, spent in the next update, and how far its hole is.
 	private Vector2 pull;
+	private float pullDist = float.MaxValue;
 	// Carried along by a conveyor touched last update.
 	private Vector2 carry;
 	// -1 left, 1 right, 0 standing.
@@ -208,6 +209,7 @@ public class Player
 		this.pos = new Vector2( (this.startRoom.x * 12 + 6) * this.TileSize, (this.startRoom.y * 12 + 6) * this.TileSize );
 		this.vel = new Vector2();
 		this.pull = new Vector2();
+		this.pullDist = float.MaxValue;
 		this.carry = new Vector2();
 		this.runDir = 0;
 		this.onGround = false;
@@ -484,17 +486,23 @@ public class Player
 	}
 	
 	/// <summary>
-	/// Pulls the player toward (x, y) in game pixels during the next update; a later call in the
-	/// same frame takes its place. range is in tiles; 0 or less means the default, a room.
+	/// A black hole at (x, y) in game pixels pulls the player during the next update; of several in
+	/// one frame the nearest pulls. One that leads to an area (warpArea 0 or more, a warp point)
+	/// sends the player there on reaching it; -1 only pulls (the escape pod).
 	/// </summary>
-	public void applyBlackHoleForce( float x, float y, int range )
+	public void applyBlackHoleForce( float x, float y, int warpArea )
 	{
 		Vector2 toHole = new Vector2( x, y ) - this.pos;
-		float reach = ( range > 0 ? range : BLACK_HOLE_RANGE ) * this.TileSize;
-		if ( toHole.magnitude < reach )
+		float dist = toHole.magnitude;
+		if ( dist < BLACK_HOLE_RANGE * this.TileSize && dist < this.pullDist )
 		{
+			this.pullDist = dist;
 			toHole.Normalize();
 			this.pull = toHole * BLACK_HOLE_PULL * this.TileSize;
+		}
+		if ( warpArea >= 0 && dist < this.TileSize )
+		{
+			this.warpToArea = warpArea;
 		}
 	}
 	
@@ -607,6 +615,7 @@ public class Player
 		}
 		this.vel += this.pull * deltaTime;
 		this.pull = new Vector2();
+		this.pullDist = float.MaxValue;
 		if ( this.carry.y != 0f )
 		{
 			this.vel.y = 0f;
@@ -843,10 +852,6 @@ public class Player
 			tile.hasCoin = 0;
 			tile.checkSprite = true;
 			this.SM.playCoinGet();
-		}
-		if ( tile.warpArea >= 0 )
-		{
-			this.warpToArea = tile.warpArea;
 		}
 	}
 	

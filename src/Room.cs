@@ -179,12 +179,11 @@ public class Room
 	}
 
 	/// <summary>
-	/// A passable cell that sends the player to the given area.
+	/// A black hole (-3) that draws the player in and sends it to the area its largeTileCol holds.
 	/// </summary>
 	public void setWarpPoint(int x, int y, int area)
 	{
-		setTile(x, y, Constants.TILE_NONE);
-		grid[x, y].warpArea = area;
+		setTile(x, y, -3, area, 0);
 	}
 
 	static int framePiece(int i, int start, int size)

@@ -4,7 +4,6 @@ using UnityEngine;
 /// One cell of the level grid or of a room. type 0 and below is passable, above 0 solid (the names
 /// are in TileType and Constants). largeTileCol/Row hold the piece of a multi-cell tile or a payload
 /// of the type, such as the direction of a conveyor or a spike. hasCoin is 0 none, 1 gold, 2 blue.
-/// warpArea is the area a warp point leads to, -1 for none.
 /// </summary>
 public class Tile
 {
@@ -46,7 +45,6 @@ public class Tile
 	public byte largeTileCol;
 	public byte largeTileRow;
 	public float randVal;
-	public int warpArea = -1;
 
 	/// <summary>
 	/// A new tile is empty.
@@ -66,7 +64,6 @@ public class Tile
 		largeTileCol = src.largeTileCol;
 		largeTileRow = src.largeTileRow;
 		checkSprite = src.checkSprite;
-		warpArea = src.warpArea;
 	}
 
 	/// <summary>
@@ -81,7 +78,6 @@ public class Tile
 		checkSprite = false;
 		hasSprite = false;
 		hasBgSprite = false;
-		warpArea = -1;
 		randVal = newRandVal();
 	}
 

@@ -51,13 +51,13 @@ public class MapModelTests
 		world.area = 2;
 
 		world.copy(room.grid[3, 4]);
-		Assert.Equal((0, 4), (world.type, world.warpArea));
+		Assert.Equal((-3, 4), (world.type, world.largeTileCol));
 		world.copy(room.grid[0, 0]);
-		Assert.Equal((56, 3, -1), (world.type, world.largeTileCol, world.warpArea));
+		Assert.Equal((56, 3), (world.type, world.largeTileCol));
 		Assert.True(world.checkSprite && world.hasSprite);
 
 		world.clear();
-		Assert.Equal((1, 0, -1, 2), (world.type, world.largeTileCol, world.warpArea, world.area));
+		Assert.Equal((1, 0, 2), (world.type, world.largeTileCol, world.area));
 		Assert.False(world.checkSprite || world.hasSprite);
 
 		world.activateBlock2Coin(true);

@@ -208,17 +208,29 @@ public class PlayerTests
 	}
 
 	[Fact]
-	public void CoinsAndWarpsUnderTheBodyAreTaken()
+	public void CoinsUnderTheBodyAreTakenAndTheNearestBlackHoleDrawsThePlayerToItsWarp()
 	{
 		grid[12][21].hasCoin = 2;
-		grid[12][20].warpArea = 3;
 		player.Pos = new Vector2(12.5f * TS, 15 * TS);
 		run(0.6f);
 		Assert.Equal(1, player.CoinsCollectedThisUpdate[1]);
 		Assert.Equal(0, player.CoinsCollectedThisUpdate[0]);
 		Assert.Equal(0, grid[12][21].hasCoin);
 		Assert.True(grid[12][21].checkSprite);
+		Assert.Equal(-1, player.WarpToArea);
+
+		// A warp hole up and to the left pulls harder than gravity; a farther one to the right
+		// and one out of reach don't pull, and reaching the warp hole warps.
+		Vector2 hole = new Vector2(8.5f * TS, 12.5f * TS);
+		for (int i = 0; i < 120 && player.WarpToArea < 0; i++)
+		{
+			player.applyBlackHoleForce(hole.x, hole.y, 3);
+			player.applyBlackHoleForce(20.5f * TS, 14.5f * TS, -1);
+			player.applyBlackHoleForce(40f * TS, 12.5f * TS, 4);
+			run(DT);
+		}
 		Assert.Equal(3, player.WarpToArea);
+		Assert.True(Vector2.Distance(player.Pos, hole) < TS * 2);
 	}
 
 	[Fact]

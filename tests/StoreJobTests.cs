@@ -237,8 +237,8 @@ public class StoreJobTests
 			TestEngine.Do("press Escape", "run 2", "press Escape", "run 2");
 		});
 		GameManager gm = GameObject.Find("gameManager").GetComponent<GameManager>();
-		int[] warpCells = Enumerable.Range(0, 288 * 288).Where(i => gm.Grid[i / 288][i % 288].warpArea >= 0).ToArray();
-		Assert.Equal(new[] { 2, 3, 4 }, warpCells.Select(i => gm.Grid[i / 288][i % 288].warpArea));
+		int[] warpCells = Enumerable.Range(0, 288 * 288).Where(i => gm.Grid[i / 288][i % 288].type == -3).ToArray();
+		Assert.Equal(new[] { 2, 3, 4 }, warpCells.Select(i => (int)gm.Grid[i / 288][i % 288].largeTileCol));
 
 		// Right runs along the corridor; Down stops where the floor opens over the Cave's shaft.
 		TestEngine.Do("press Right", "run 30");
@@ -247,12 +247,8 @@ public class StoreJobTests
 		{
 			TestEngine.Do("run 1");
 		}
-		// It falls to the shaft's dead end; jumps up off one wall and the other take it across the warp.
+		// It falls into the Cave's shaft, whose black hole draws it in and warps.
 		TestEngine.Do("press Down", "run 90");
-		for (int k = 0; k < 4; k++)
-		{
-			TestEngine.Do("press Up", "run 10");
-		}
 		Assert.Equal(2, gm.MapManager.CurArea);
 	}
 
