@@ -179,7 +179,7 @@ public class EndGameAward : MonoBehaviour {
 		pulsing = true;
 		if(unlock == "iceTouch")
 			fitText("Ice Touch causes you to freeze everything you touch.");
-		if(unlock == "boucners")
+		if(unlock == "bouncers")
 			fitText("Bounce-shrooms will send you into the air if you touch them.");
 		if(unlock == "gasTank")
 			fitText("The Fuel Tank prevents your jump fuel from running out.");
