@@ -20,6 +20,9 @@ public class EndGameAward : MonoBehaviour {
 
 	public bool forceFinalMessage;
 
+	// The run's last unlock, shown again over what each reset picks.
+	public string newUnlock;
+
 	// Use this for initialization
 	void Start ()
 	{
@@ -132,6 +135,11 @@ public class EndGameAward : MonoBehaviour {
 			pulsing = false;
 		}
 		
+		if(newUnlock != null)
+		{
+			setNewUnlock(newUnlock);
+		}
+		
 		// Overrides whatever message was picked above with hints[0], the text set by
 		// swapHintsForGameBeaten.
 		if(forceFinalMessage)
@@ -176,6 +184,7 @@ public class EndGameAward : MonoBehaviour {
 	
 	public void setNewUnlock(string unlock)
 	{
+		newUnlock = unlock;
 		pulsing = true;
 		if(unlock == "iceTouch")
 			fitText("Ice Touch causes you to freeze everything you touch.");

@@ -2680,6 +2680,7 @@ public class GameManager : MonoBehaviour
 			infoHolder.TotalCoins += coinsCollected;
 			setPurchasedCoins();
 			
+			endGameAward.newUnlock = null;
 			unlockManager.checkDeathArea(mapManager.CurArea);
 			
 			if (mm.CompletedMissionsThisRound.Count == 0)
@@ -2723,6 +2724,8 @@ public class GameManager : MonoBehaviour
 			}
 			
 			
+			endGameAward.reset(curSpot, coinsCollected, bestCoins);
+			
 			// The end screen appears only when there are neither unlocks nor completed missions to
 			// show first. Those screens lead to finishUnlocks later.
 			if (unlockManager.UnlocksToShow.Count == 0 && mm.CompletedMissionsThisRound.Count == 0)
@@ -2730,7 +2733,6 @@ public class GameManager : MonoBehaviour
 				endScreenObject.SetActive(true);
 				
 				endScreenObject.GetComponent<EndScreen>().reset(distance, coinsCollected, infoHolder);
-				endGameAward.reset(curSpot, coinsCollected, bestCoins);	
 			}
 
 			if (mm.CompletedMissionsThisRound.Count > 0)
