@@ -2724,14 +2724,15 @@ public class GameManager : MonoBehaviour
 			
 			
 			// The end screen appears only when there are neither unlocks nor completed missions to
-			// show first. Those screens lead to finishUnlocks later.
+			// show first. Those screens lead to finishUnlocks later, which shows the award again
+			// from the rank and coins it keeps from here.
 			if (unlockManager.UnlocksToShow.Count == 0 && mm.CompletedMissionsThisRound.Count == 0)
 			{
 				endScreenObject.SetActive(true);
 				
 				endScreenObject.GetComponent<EndScreen>().reset(distance, coinsCollected, infoHolder);
-				endGameAward.reset(curSpot, coinsCollected, bestCoins);	
 			}
+			endGameAward.reset(curSpot, coinsCollected, bestCoins);	
 
 			if (mm.CompletedMissionsThisRound.Count > 0)
 			{
