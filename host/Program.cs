@@ -11,7 +11,7 @@ using UnityEngine;
 public static class Program
 {
 	const string Help = "commands: run N | press KEY | hold KEY N | swipe up|down|left|right|upleft|upright|downleft|downright"
-		+ " | click BUTTON [Nth] | stick X Y | joysticks [NAME,NAME...] | screen | quit";
+		+ " | tap | click BUTTON [Nth] | stick X Y | joysticks [NAME,NAME...] | screen | quit";
 
 	static int Main(string[] args)
 	{
@@ -75,6 +75,17 @@ public static class Program
 				return w.Length > 2 && int.TryParse(w[w.Length - 1], out n) && hold(key(string.Join(" ", w, 1, w.Length - 2)), n);
 			case "swipe":
 				return swipe(rest);
+			case "tap":
+				if (w.Length != 1)
+				{
+					return false;
+				}
+				Vector2 centre = new Vector2(Screen.width / 2, Screen.height / 2);
+				Input.SetMouse(true, centre);
+				EngineHost.RunFrame();
+				Input.SetMouse(false, centre);
+				EngineHost.RunFrame();
+				return true;
 			case "click":
 				n = 1;
 				if (w.Length > 2 && int.TryParse(w[w.Length - 1], out n))
