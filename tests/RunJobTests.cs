@@ -191,7 +191,8 @@ public class RunJobTests
 		GameManager gm = TestEngine.StartGame(30);
 		TestEngine.Do("press Right", "press Down", "run 20");
 		gm.Distance = 31;
-		die(gm, true);
+		die(gm, false);
+		Assert.Contains("caption: DEATH_TEXT_IMPALED", Program.ScreenText());
 		TestEngine.Do("press Return", "run 1");
 		string screen = Program.ScreenText();
 		Assert.Equal("game", gm.GameState);
