@@ -20,7 +20,7 @@ public class EndGameAward : MonoBehaviour {
 
 	public bool forceFinalMessage;
 
-	// The run's last unlock, shown again over what each reset picks.
+	// The run's last unlock, shown again over what each reset picks until the next run.
 	public string newUnlock;
 
 	// Use this for initialization
@@ -141,10 +141,9 @@ public class EndGameAward : MonoBehaviour {
 		}
 		
 		// Overrides whatever message was picked above with hints[0], the text set by
-		// swapHintsForGameBeaten.
+		// swapHintsForGameBeaten, until the next run.
 		if(forceFinalMessage)
 		{
-			forceFinalMessage = false;
 			fitText(hints[0]);
 		}
 		

@@ -824,6 +824,8 @@ public class GameManager : MonoBehaviour
 		player.reset();
 		worm.reset(true);
 		worm.addRoomToPath(player.CurRoom.x, player.CurRoom.y);
+		endGameAward.newUnlock = null;
+		endGameAward.forceFinalMessage = false;
 		
 		createPlayerSprites(infoHolder.CurHeadSprite, infoHolder.CurBodySprite);
 		
@@ -2680,7 +2682,6 @@ public class GameManager : MonoBehaviour
 			infoHolder.TotalCoins += coinsCollected;
 			setPurchasedCoins();
 			
-			endGameAward.newUnlock = null;
 			unlockManager.checkDeathArea(mapManager.CurArea);
 			
 			if (mm.CompletedMissionsThisRound.Count == 0)
@@ -2735,7 +2736,6 @@ public class GameManager : MonoBehaviour
 				
 				endScreenObject.GetComponent<EndScreen>().reset(distance, coinsCollected, infoHolder);
 			}
-			endGameAward.reset(curSpot, coinsCollected, bestCoins);	
 
 			if (mm.CompletedMissionsThisRound.Count > 0)
 			{
