@@ -1594,10 +1594,11 @@ public class GameManager : MonoBehaviour
 							endIntro();
 						}
 						// Distance only grows when the worm path accepts the room, which
-						// presumably rejects revisits, and never while drilling.
+						// presumably rejects revisits, never while drilling, and only in rooms
+						// that score (the intro, start and warp rooms don't).
 						if (worm.addRoomToPath(player.CurRoom.x, player.CurRoom.y))
 						{
-							if (!player.IsDrilling)
+							if (!player.IsDrilling && roomGrid[player.CurRoom.x][player.CurRoom.y].checkHasFlag(RoomGameInfoFlags.ROOM_ENABLE_SCORE))
 							{
 								distance++;
 								distanceThisArea++;

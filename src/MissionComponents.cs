@@ -355,9 +355,9 @@ public class LavaMissionComponent : MissionComponent
 	{
 		tilePos tile = gm.Player.CurTile;
 		bool near = false;
-		for (int x = tile.x - radius; x <= tile.x + radius; ++x)
+		for (int x = Mathf.Max(tile.x - radius, 0); x <= Mathf.Min(tile.x + radius, 287); ++x)
 		{
-			for (int y = tile.y - radius; y <= tile.y + radius; ++y)
+			for (int y = Mathf.Max(tile.y - radius, 0); y <= Mathf.Min(tile.y + radius, 287); ++y)
 			{
 				near = near || gm.Grid[x][y].type == 50;
 			}

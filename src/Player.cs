@@ -889,13 +889,13 @@ public class Player
 	
 	private PlayerSpriteControl.State pickState()
 	{
-		if ( this.IsParalyzed )
-		{
-			return PlayerSpriteControl.State.NUM_STATES;
-		}
 		if ( this.IsDying )
 		{
 			return this.deathState;
+		}
+		if ( this.IsParalyzed )
+		{
+			return PlayerSpriteControl.State.NUM_STATES;
 		}
 		if ( this.IsDrilling )
 		{

@@ -222,15 +222,17 @@ public class RunJobTests
 		foreach (int best in new[] { 9, 10 })
 		{
 			gm = TestEngine.StartGame(best);
+			gm.skipTutorial = true;
 			TestEngine.Do("run 20", "press Right");
 			gm.Distance = best;
-			TestEngine.Do("run 30");
+			// Past the start's checkpoint room, which doesn't score, into the next.
+			TestEngine.Do("run 60");
 			Assert.Equal(best + 1, gm.Distance);
 			thrown = confetti();
 			Assert.Equal(best >= 10, thrown > 0);
 			Assert.Equal(best >= 10, gm.Worm.StunnedTimer > 0);
 		}
-		TestEngine.Do("run 50");
+		TestEngine.Do("run 70");
 		Assert.Equal(12, gm.Distance);
 		Assert.True(confetti() <= thrown);
 	}

@@ -68,6 +68,7 @@ namespace UnityEngine
 			Scene.pendingDestroy.Clear();
 			Scene.pendingLoad = null;
 			Scene.loadedName = null;
+			Scene.camerasFrame = -1;
 			Time.reset();
 			Input.reset();
 		}
@@ -167,6 +168,7 @@ namespace UnityEngine
 				}
 			}
 			loadedName = name;
+			camerasFrame = -1;
 			int first = objects.Count;
 			building = true;
 			try
@@ -242,20 +244,32 @@ namespace UnityEngine
 			}
 		}
 
+		static readonly List<Component> cameras = new List<Component>();
+		internal static int camerasFrame = -1;
+
+		// The cameras are looked for once a frame (a scene load starts a new search).
 		internal static IEnumerable<Rect> cameraViews()
 		{
-			foreach (GameObject go in objects)
+			if (camerasFrame != Time.frameCount)
 			{
-				if (go.destroyed || !go.activeInHierarchy)
+				camerasFrame = Time.frameCount;
+				cameras.Clear();
+				foreach (GameObject go in objects)
 				{
-					continue;
-				}
-				foreach (Component c in go.components)
-				{
-					if (c is ICameraView view)
+					foreach (Component c in go.components)
 					{
-						yield return view.viewRect;
+						if (c is ICameraView)
+						{
+							cameras.Add(c);
+						}
 					}
+				}
+			}
+			foreach (Component c in cameras)
+			{
+				if (!c.destroyed && c.gameObject.activeInHierarchy)
+				{
+					yield return ((ICameraView)c).viewRect;
 				}
 			}
 		}
