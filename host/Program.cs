@@ -33,18 +33,18 @@ public static class Program
 		string line;
 		while ((line = input.ReadLine()) != null)
 		{
-			string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
-			if (words.Length == 0 || words[0].StartsWith("#"))
+			line = line.Trim();
+			if (line == "" || line.StartsWith("#"))
 			{
 				continue;
 			}
-			if (words[0] == "quit")
+			if (line == "quit")
 			{
 				break;
 			}
 			if (!Do(line))
 			{
-				Console.WriteLine("? " + line.Trim() + "   (" + Help + ")");
+				Console.WriteLine("? " + line + "   (" + Help + ")");
 			}
 		}
 		return 0;

@@ -7,12 +7,9 @@ public class MissionJobTests
 	/// welcome picture.</summary>
 	static GameManager start()
 	{
-		EngineHost.Reset();
-		PlayerPrefs.Path = PlayerPrefs.Path;
-		Scenes.Register();
-		EngineHost.LoadScene("scene");
+		GameManager gm = TestEngine.Restart();
 		TestEngine.Do("press Return", "run 1");
-		return GameObject.Find("gameManager").GetComponent<GameManager>();
+		return gm;
 	}
 
 	static GameManager startWith(int totalDistance, int templeDeaths = 0)

@@ -17,16 +17,6 @@ public class PlayJobTests
 		return Program.ScreenText().Contains("text pauseTitle: PAUSED");
 	}
 
-	/// <summary>A new start of the game scene that keeps the saved data.</summary>
-	static GameManager restart()
-	{
-		EngineHost.Reset();
-		Scenes.Register();
-		EngineHost.LoadScene("scene");
-		TestEngine.Do("run 1");
-		return GameObject.Find("gameManager").GetComponent<GameManager>();
-	}
-
 	/// <summary>P, the pad's pause button and Escape pause a run, which stands still until the pause
 	/// screen resumes it; its mute toggles are saved when the run ends and loaded at the next start.
 	/// P taken by the welcome picture leaves no pause behind.</summary>
@@ -50,7 +40,7 @@ public class PlayJobTests
 
 		TestEngine.Do("click resumeButton");
 		gm.killPlayer("worm", false);
-		gm = restart();
+		gm = TestEngine.Restart();
 		Assert.True(gm.SM.muteSoundEffects);
 		Assert.True(gm.SM.muteMusic);
 	}
@@ -91,7 +81,7 @@ public class PlayJobTests
 		Assert.Equal(1, PlayerPrefs.GetInt("HAS_BEATEN_GAME"));
 		Assert.Equal(1, PlayerPrefs.GetInt("COSTUMES_0_PURCHASED"));
 
-		gm = restart();
+		gm = TestEngine.Restart();
 		Assert.True(gm.MapManager.HasBeatenGame);
 		gm.endGameAward.forceFinalMessage = true;
 		gm.endGameAward.reset(3, 0, 10);
@@ -104,26 +94,19 @@ public class PlayJobTests
 	public void PluggingInAndPullingOutPads()
 	{
 		TestEngine.StartGame(30);
-		try
-		{
-			TestEngine.Do("run 30", "press Right", "joysticks Xbox Controller", "run 10");
-			Assert.Equal(1, count("controllerNotificationPopUp(Clone)"));
-			TestEngine.Do("joysticks Xbox Controller,Sony PLAYSTATION(R)3 Controller", "run 10");
-			Assert.Equal(1, count("controllerNotificationPopUp(Clone)"));
-			Assert.False(paused());
-			TestEngine.Do("joysticks", "run 10");
-			Assert.Equal(2, count("controllerNotificationPopUp(Clone)"));
-			Assert.True(paused());
+		TestEngine.Do("run 30", "press Right", "joysticks Xbox Controller", "run 10");
+		Assert.Equal(1, count("controllerNotificationPopUp(Clone)"));
+		TestEngine.Do("joysticks Xbox Controller,Sony PLAYSTATION(R)3 Controller", "run 10");
+		Assert.Equal(1, count("controllerNotificationPopUp(Clone)"));
+		Assert.False(paused());
+		TestEngine.Do("joysticks", "run 10");
+		Assert.Equal(2, count("controllerNotificationPopUp(Clone)"));
+		Assert.True(paused());
 
-			TestEngine.Do("click resumeButton", "joysticks Sony PLAYSTATION(R)3 Controller", "run 10", "press joystick button 7");
-			Assert.False(paused());
-			TestEngine.Do("press joystick button 3");
-			Assert.True(paused());
-		}
-		finally
-		{
-			GameManager.useXboxMapping = true;
-		}
+		TestEngine.Do("click resumeButton", "joysticks Sony PLAYSTATION(R)3 Controller", "run 10", "press joystick button 7");
+		Assert.False(paused());
+		TestEngine.Do("press joystick button 3");
+		Assert.True(paused());
 	}
 
 	/// <summary>With the debug option each key does its part: ; ' . / push up-left, up-right,
@@ -134,40 +117,31 @@ public class PlayJobTests
 	public void DebugKeys()
 	{
 		List<string> log = new List<string>();
-		Action<string> oldLog = EngineHost.Log;
-		Scenes.AllowDebugCommands = true;
+		GameManager gm = TestEngine.StartGame(30);
+		gm.allowDebugCommands = true;
 		EngineHost.Log = log.Add;
-		try
+		TestEngine.Do("run 30", "press Right", "run 10");
+		string[] keys = { "Semicolon", "Quote", "Period", "Slash" };
+		for (int i = 0; i < 4; i++)
 		{
-			GameManager gm = TestEngine.StartGame(30);
-			TestEngine.Do("run 30", "press Right", "run 10");
-			string[] keys = { "Semicolon", "Quote", "Period", "Slash" };
-			for (int i = 0; i < 4; i++)
-			{
-				TestEngine.Do("press " + keys[i]);
-				Assert.Equal(i % 2 == 0 ? -1 : 1, Math.Sign(gm.Player.Vel.x));
-				Assert.Equal(i < 2 ? -1 : 1, Math.Sign(gm.Player.Vel.y));
-			}
-
-			TestEngine.Do("press T");
-			Assert.Contains(log, line => line.StartsWith("total: "));
-			TestEngine.Do("press L");
-			Assert.False(gm.usingWorm);
-			TestEngine.Do("press K");
-			Assert.Equal(1, PlayerPrefs.GetInt("COSTUMES_1_PURCHASED") * PlayerPrefs.GetInt("COSTUMES_2_PURCHASED"));
-			TestEngine.Do("press C");
-			Assert.True(count("confetti(Clone)") > 0);
-			gm.MM.CurMissions.ForEach(mission => mission.Complete = true);
-			TestEngine.Do("press M");
-			Assert.All(gm.MM.CurMissions, mission => Assert.Equal(2, mission.Level));
-
-			TestEngine.Do("hold Right 30", "press R");
-			Assert.Contains("text hudDistanceText: 0 m.", Program.ScreenText());
+			TestEngine.Do("press " + keys[i]);
+			Assert.Equal(i % 2 == 0 ? -1 : 1, Math.Sign(gm.Player.Vel.x));
+			Assert.Equal(i < 2 ? -1 : 1, Math.Sign(gm.Player.Vel.y));
 		}
-		finally
-		{
-			Scenes.AllowDebugCommands = false;
-			EngineHost.Log = oldLog;
-		}
+
+		TestEngine.Do("press T");
+		Assert.Contains(log, line => line.StartsWith("total: "));
+		TestEngine.Do("press L");
+		Assert.False(gm.usingWorm);
+		TestEngine.Do("press K");
+		Assert.Equal(1, PlayerPrefs.GetInt("COSTUMES_1_PURCHASED") * PlayerPrefs.GetInt("COSTUMES_2_PURCHASED"));
+		TestEngine.Do("press C");
+		Assert.True(count("confetti(Clone)") > 0);
+		gm.MM.CurMissions.ForEach(mission => mission.Complete = true);
+		TestEngine.Do("press M");
+		Assert.All(gm.MM.CurMissions, mission => Assert.Equal(2, mission.Level));
+
+		TestEngine.Do("hold Right 30", "press R");
+		Assert.Contains("text hudDistanceText: 0 m.", Program.ScreenText());
 	}
 }

@@ -127,22 +127,14 @@ public class PlayerTests
 		Assert.True(player.UsingGamepadOrKeyboard);
 
 		GameManager.useGamePad = true;
-		GameManager.useXboxMapping = true;
-		try
+		for (int i = 1; i <= 4; i++)
 		{
-			for (int i = 1; i <= 4; i++)
-			{
-				Input.SetKey("joystick button 0", true);
-				run(DT);
-				Assert.True(player.Vel.y < -25f * TS);
-				Assert.Equal(1f - 0.25f * i, player.MovePowerPercent, 3);
-				Input.SetKey("joystick button 0", false);
-				run(0.1f);
-			}
-		}
-		finally
-		{
-			GameManager.useGamePad = false;
+			Input.SetKey("joystick button 0", true);
+			run(DT);
+			Assert.True(player.Vel.y < -25f * TS);
+			Assert.Equal(1f - 0.25f * i, player.MovePowerPercent, 3);
+			Input.SetKey("joystick button 0", false);
+			run(0.1f);
 		}
 		Vector2 vel = player.Vel;
 		player.accelerate(0);

@@ -20,16 +20,6 @@ public class StoreJobTests
 		return gm;
 	}
 
-	/// <summary>A new start of the program on the same saved data file.</summary>
-	static GameManager restart()
-	{
-		EngineHost.Reset();
-		PlayerPrefs.Path = PlayerPrefs.Path;
-		EngineHost.LoadScene("scene");
-		EngineHost.RunFrame();
-		return GameObject.Find("gameManager").GetComponent<GameManager>();
-	}
-
 	static StoreItem entry(string name)
 	{
 		return EngineHost.ActiveObjects().Select(o => o.GetComponent<StoreItem>()).First(i => i != null && i.itemNameText.text == name);
@@ -146,7 +136,7 @@ public class StoreJobTests
 		TestEngine.Do("click playButton", "run 2");
 		Assert.Contains(EngineHost.ActiveObjects(), o => o.GetComponent<ItemPickup>() != null && o.GetComponent<ItemPickup>().itemObject.GetComponent<tk2dSprite>().SpriteName == "ITEM_7");
 
-		restart();
+		TestEngine.Restart();
 		Assert.True(info.ItemInfo[7].purchased && info.ItemInfo[7].active);
 		Assert.Equal(699, info.TotalCoins);
 	}
@@ -211,7 +201,7 @@ public class StoreJobTests
 		GameManager gm = GameObject.Find("gameManager").GetComponent<GameManager>();
 		Assert.Equal("playerAstronautHead(Clone)", gm.Player.SpriteControl.playerHeadSpriteObject[0].name);
 		Assert.Equal("playerAstronautBody(Clone)", gm.Player.SpriteControl.playerBodySpriteObject[0].name);
-		gm = restart();
+		gm = TestEngine.Restart();
 		Assert.Equal("playerAstronautHead(Clone)", gm.Player.SpriteControl.playerHeadSpriteObject[0].name);
 	}
 
@@ -273,7 +263,7 @@ public class StoreJobTests
 		TestEngine.Do("click creditsBackButton", "run 2", "click costumesButton", "run 2");
 		Assert.Contains("text itemName: Ultra Helmet", screen);
 		Assert.Contains("text itemName: Ultra Suit", screen);
-		restart();
+		TestEngine.Restart();
 		Assert.True(info.isKickstarterCostumeUnlocked());
 	}
 

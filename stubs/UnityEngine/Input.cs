@@ -47,12 +47,6 @@ namespace UnityEngine
 	{
 		public Vector2 position;
 		public TouchPhase phase;
-
-		public Touch(Vector2 position, TouchPhase phase)
-		{
-			this.position = position;
-			this.phase = phase;
-		}
 	}
 
 	public enum KeyCode
@@ -86,13 +80,13 @@ namespace UnityEngine
 	}
 
 	/// <summary>The devices as the host sets them: keys by KeyCode name or "joystick button N",
-	/// a stick, mouse button 0, touches and the joysticks plugged in.</summary>
+	/// a stick, mouse button 0 (the host's finger: no touch screen) and the joysticks plugged in.</summary>
 	public static class Input
 	{
 		static readonly HashSet<string> held = new HashSet<string>();
 		static readonly HashSet<string> down = new HashSet<string>();
 		static bool mouseHeld, mouseDown, mouseUp, cleared;
-		static Touch[] currentTouches = new Touch[0];
+		static readonly Touch[] noTouches = new Touch[0];
 		static string[] joysticks = new string[0];
 
 		/// <summary>The stick, each axis in -1..1, positive up.</summary>
@@ -122,11 +116,6 @@ namespace UnityEngine
 			mouseHeld = isHeld;
 		}
 
-		public static void SetTouches(Touch[] touchesThisFrame)
-		{
-			currentTouches = touchesThisFrame;
-		}
-
 		public static void SetJoystickNames(string[] names)
 		{
 			joysticks = names;
@@ -138,7 +127,6 @@ namespace UnityEngine
 			mouseDown = false;
 			mouseUp = false;
 			cleared = false;
-			currentTouches = new Touch[0];
 		}
 
 		internal static void reset()
@@ -214,12 +202,12 @@ namespace UnityEngine
 
 		public static Touch[] touches
 		{
-			get { return currentTouches; }
+			get { return noTouches; }
 		}
 
 		public static int touchCount
 		{
-			get { return currentTouches.Length; }
+			get { return 0; }
 		}
 
 		public static string[] GetJoystickNames()

@@ -108,30 +108,27 @@ namespace UnityEngine
 		internal bool awoken;
 		internal bool started;
 
-		static readonly Dictionary<(Type, string), MethodInfo> messages = new Dictionary<(Type, string), MethodInfo>();
+		static readonly Dictionary<(Type, string, int), MethodInfo> messages = new Dictionary<(Type, string, int), MethodInfo>();
 
 		// Finds a message method by name whatever its access, as the engine does.
 		internal static MethodInfo findMessage(Type type, string method, int argCount)
 		{
-			lock (messages)
+			if (!messages.TryGetValue((type, method, argCount), out MethodInfo found))
 			{
-				if (!messages.TryGetValue((type, method + argCount), out MethodInfo found))
+				for (Type t = type; t != null && found == null; t = t.BaseType)
 				{
-					for (Type t = type; t != null && found == null; t = t.BaseType)
+					foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 					{
-						foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+						if (m.Name == method && m.GetParameters().Length == argCount)
 						{
-							if (m.Name == method && m.GetParameters().Length == argCount)
-							{
-								found = m;
-								break;
-							}
+							found = m;
+							break;
 						}
 					}
-					messages[(type, method + argCount)] = found;
 				}
-				return found;
+				messages[(type, method, argCount)] = found;
 			}
+			return found;
 		}
 
 		internal bool call(string method)

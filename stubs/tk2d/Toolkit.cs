@@ -25,16 +25,13 @@ public class tk2dBaseSprite : MonoBehaviour, IRenderedSize
 
 	public int GetSpriteIdByName(string name)
 	{
-		lock (ids)
+		if (!ids.TryGetValue(name, out int id))
 		{
-			if (!ids.TryGetValue(name, out int id))
-			{
-				id = names.Count;
-				names.Add(name);
-				ids[name] = id;
-			}
-			return id;
+			id = names.Count;
+			names.Add(name);
+			ids[name] = id;
 		}
+		return id;
 	}
 
 	/// <summary>The name of the frame shown.</summary>
@@ -42,10 +39,7 @@ public class tk2dBaseSprite : MonoBehaviour, IRenderedSize
 	{
 		get
 		{
-			lock (ids)
-			{
-				return spriteId >= 0 && spriteId < names.Count ? names[spriteId] : "";
-			}
+			return spriteId >= 0 && spriteId < names.Count ? names[spriteId] : "";
 		}
 	}
 
