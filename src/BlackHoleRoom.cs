@@ -8,7 +8,7 @@ public class BlackHoleRoom : Pathway {
     /// Four open rooms in a 2x2 block with walls on the outer edges only. Openings are cut at rows
     /// 7..10 on the bottom-left room's left edge and rows 1..4 on the top-right room's right edge.
     /// </summary>
-    private void typeSetup() {
+    public override void typeSetup() {
         this.entranceDir = 3;
         this.exitDir = 1;
         Room bottomLeft = new Room(0, 0);

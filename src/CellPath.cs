@@ -51,7 +51,7 @@ public class CellPath : Pathway {
 
 			// When all 10 tries fail, the path so far is replaced by a single solid room. Later
 			// iterations keep working from the last good position.
-			if (attempts < maxAttempts) {
+			if (foundFree) {
 				room.setRect(0, 0, 12, 12, 1);
 				room.setRect(1, 1, 10, 10, 0);
 				if (UnityEngine.Random.value < 0.3f) {

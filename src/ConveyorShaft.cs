@@ -24,8 +24,9 @@ public class ConveyorShaft : Pathway {
             Room room = new Room(0, -i);
             room.setRect(0, 0, 12, 12, 1);
             int num4 = 10;
-            // entranceDir was set to 2, 1 or 3 here, so this is true for every first room.
-            if (i == 0 && this.entranceDir != 0) {
+            // A first room entered from a side (1 or 3) gets the side corridor; one entered from the
+            // bottom (2) is a plain shaft room, open below.
+            if (i == 0 && this.entranceDir != 2) {
                 room.setConveyor(6 - num / 2 - 1, 0, 1, 10, 0);
                 room.setConveyor(6 + num / 2, 0, 1, 10, 0);
                 if (this.entranceDir == 3) {
@@ -65,7 +66,7 @@ public class ConveyorShaft : Pathway {
                 }
             }
             if (this.hasCoins) {
-                int i2 = (i == 0 && this.entranceDir != 0) ? num4 : 0;
+                int i2 = (i == 0 && this.entranceDir != 2) ? num4 : 0;
                 for (int l = i2; l < 12; l += 4) {
                     room.setTile(num2, l, -10);
                 }

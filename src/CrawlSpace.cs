@@ -53,7 +53,7 @@ public class CrawlSpace : Pathway {
             }
             // If every try hits a used room the whole path falls back to one solid room, though
             // later iterations may still append.
-            if (num7 < num8) {
+            if (flag) {
                 if (UnityEngine.Random.value < 0.1f) {
                     if (num2 == 0 || num3 == 0) {
                         room.setRect(num5 - 1, 0, num4 + 2, num6 + num4, 51);

@@ -319,8 +319,8 @@ public class MapManager{
 		gravityFlipOn = false;
 		if(justUnlockedGravity){
 			gravityFlipOn = true;
-			gravFlipCount = 0;
-			gravFlipCounter = minGravFlipCount;
+			gravFlipCounter = 0;
+			gravFlipCount = minGravFlipCount;
 		}
 		
 		darkAreaOn = false;
@@ -1122,7 +1122,7 @@ public class MapManager{
 
 				// The warp room needs seven rooms to the right, two rows tall (this row and the
 				// one above), reached by entering from the left.
-				if(enterDir==3 && curCheckRoom.x<24-squeezeWidth && curCheckRoom.y<23){
+				if(enterDir==3 && curCheckRoom.x<24-squeezeWidth && curCheckRoom.y>0){
 					bool thisSpaceFound = true;
 					for(int i=0;i<squeezeWidth;i++){
 						for(int j=-1;j<1;j++){

@@ -92,10 +92,10 @@ public class MineStair : Pathway {
 
 						if (hasCoins && column[l].relativeX % 2 == 0) {
 							if (verticalDir == -1) {
-								column[l].setRect(stepX + stepWidth / 2, floorY - passageHeight - l * 12 - 1, 1, passageHeight + 2, -10);
+								column[l].setRect(stepX - stepWidth / 2, floorY - passageHeight - l * 12 - 1, 1, passageHeight + 2, -10);
 							}
 							else {
-								column[l].setRect(stepX + stepWidth / 2, floorY - passageHeight - l * 12 - 2, 1, passageHeight + 1, -10);
+								column[l].setRect(stepX - stepWidth / 2, floorY - passageHeight - l * 12 - 2, 1, passageHeight + 1, -10);
 							}
 						}
 					}

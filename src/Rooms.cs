@@ -616,12 +616,15 @@ public class StartRoom : Pathway
 					roomColor3.setWarpPoint(3, tileMapHeight-3, (int)Area.EMERALD);
 				}
 				for (int x = 0; x < tileMapHeight; ++x) {
-					// For Emerald only columns 0, 1, 4, 5 and 6 are tagged. These are the columns
-					// around the shaft at 2 to 4, not a continuous span.
+					// Columns 0 to 6 are tagged: the shaft at 2 to 4 and its borders.
 					roomColor3.grid[0, x].area = (int)Area.EMERALD;
 					roomColor3.useGivenArea[0, x] = true;
 					roomColor3.grid[1, x].area = (int)Area.EMERALD;
 					roomColor3.useGivenArea[1, x] = true;
+					roomColor3.grid[2, x].area = (int)Area.EMERALD;
+					roomColor3.useGivenArea[2, x] = true;
+					roomColor3.grid[3, x].area = (int)Area.EMERALD;
+					roomColor3.useGivenArea[3, x] = true;
 					roomColor3.grid[4, x].area = (int)Area.EMERALD;
 					roomColor3.useGivenArea[4, x] = true;
 					roomColor3.grid[5, x].area = (int)Area.EMERALD;

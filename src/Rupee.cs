@@ -14,16 +14,15 @@ public class Rupee : Pathway {
 
 		bool rotate = false;
 		if (UnityEngine.Random.value < 0.5f) {
-		}
-
-		rotate = true;
-		if (direction == 1) {
-			entranceDir = 0;
-			exitDir = 2;
-		}
-		else {
-			entranceDir = 2;
-			exitDir = 0;
+			rotate = true;
+			if (direction == 1) {
+				entranceDir = 0;
+				exitDir = 2;
+			}
+			else {
+				entranceDir = 2;
+				exitDir = 0;
+			}
 		}
 
 		// slopeDepth 0 to 4 sets how far the stepped openings reach into the top and bottom rooms.

@@ -22,7 +22,7 @@ public class SCurve : Pathway {
 		if (hasCoins) {
 			room.setRect(1, pathWidth / 2, bendX + pathWidth / 2 - 1, 1, -10);
 			room.setRect(bendX + pathWidth / 2, pathWidth / 2, 1, 12 - pathWidth, -10);
-			room.setRect(bendX + pathWidth / 2, 11 - pathWidth / 2, bendX + pathWidth / 2 - 1, 1, -10);
+			room.setRect(bendX + pathWidth / 2, 11 - pathWidth / 2, 11 - bendX - pathWidth / 2, 1, -10);
 		}
 
 		if (UnityEngine.Random.value < 0.5f) {

@@ -65,9 +65,9 @@ public class StairCase : Pathway {
                         if (this.hasCoins) {
                             int tileInfo2 = ((double) UnityEngine.Random.value < (double) bigCoinChance) ? -11 : -10;
                             if (slope == 1) {
-                                column[m].setTile(l + stepWidth / 2, floorY - passageHeight - m * 12 + passageHeight / 2 - 1, tileInfo2);
+                                column[m].setTile(l - stepWidth / 2, floorY - passageHeight - m * 12 + passageHeight / 2 - 1, tileInfo2);
                             } else {
-                                column[m].setTile(l + stepWidth / 2, floorY - passageHeight - m * 12 + passageHeight / 2 + 1, tileInfo2);
+                                column[m].setTile(l - stepWidth / 2, floorY - passageHeight - m * 12 + passageHeight / 2 + 1, tileInfo2);
                             }
                         }
                     }

@@ -51,7 +51,7 @@ public class WindingCyberPath : Pathway {
             }
             // When boxed in, all rooms so far are discarded and replaced by one solid room at the
             // origin. Later iterations still run from the unchanged position and fromDir.
-            if (attempts >= maxAttempts) {
+            if (!isFree) {
                 this.rooms.Clear();
                 Room fallbackRoom = new Room(0, 0);
                 fallbackRoom.setRect(0, 0, 12, 12, 1);

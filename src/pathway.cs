@@ -805,7 +805,8 @@ public class BlocksInTheWay : Pathway
 	/// <summary>
 	/// Random walk of 4 to 8 rooms; each step picks a side that is neither the entry side nor an
 	/// occupied cell, weighted toward turns (non-up sides count twice) and toward cells next to
-	/// existing rooms. If no side is free the walk stops early and exitDir keeps its prior value.
+	/// existing rooms. If no side is free the walk stops early and exits into the free cell it
+	/// stands on.
 	/// </summary>
 	public override void typeSetup()
 	{
@@ -893,7 +894,7 @@ public class BlocksInTheWay : Pathway
 			
 			if(possibleExits.Count == 0)
 			{
-				return;
+				break;
 			}
 			
 			int nextDir = possibleExits[UnityEngine.Random.Range(0, possibleExits.Count)];

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -239,5 +241,119 @@ public class MapModelTests
 				}
 			}
 		}
+	}
+
+	static Pathway build(Pathway pathway)
+	{
+		pathway.setup(false, false, false, false, true, false, 1, false, 24);
+		return pathway;
+	}
+
+	static int openOnSide(Room room, int side)
+	{
+		int open = 0;
+		for (int i = 0; i < 12; i++)
+		{
+			Tile t = (side == 0) ? room.grid[i, 0] : (side == 1) ? room.grid[11, i] : (side == 2) ? room.grid[i, 11] : room.grid[0, i];
+			open += (t.type <= 0) ? 1 : 0;
+		}
+		return open;
+	}
+
+	[Fact]
+	public void PiecesBuildTheirRoomsAndOpenTheSidesTheyAreEnteredAndLeftBy()
+	{
+		TestEngine.Reset();
+		Assert.Equal(4, build(new BlackHoleRoom()).rooms.Count);
+
+		bool[] rupeeAxes = new bool[2];
+		bool shaftFromBelow = false;
+		for (int seed = 1; seed <= 300; seed++)
+		{
+			UnityEngine.Random.seed = seed;
+			Pathway rupee = build(new Rupee());
+			rupeeAxes[rupee.entranceDir % 2] = true;
+			Assert.True(openOnSide(rupee.rooms[0], rupee.entranceDir) >= 2);
+			Assert.True(openOnSide(rupee.rooms[rupee.rooms.Count - 1], rupee.exitDir) >= 2);
+
+			Pathway shaft = build(new ConveyorShaft());
+			if (shaft.entranceDir == 2)
+			{
+				shaftFromBelow = true;
+				Assert.True(openOnSide(shaft.rooms[0], 2) >= shaft.overlapNeeded);
+			}
+		}
+		Assert.True(rupeeAxes[0] && rupeeAxes[1] && shaftFromBelow);
+
+		// With these seeds the walk boxes itself in; it still leaves by the side its last room
+		// opens, into a free cell.
+		foreach (int seed in new[] { 1884, 2842, 3598 })
+		{
+			UnityEngine.Random.seed = seed;
+			Pathway walk = build(new BlocksInTheWay());
+			Room last = walk.rooms[walk.rooms.Count - 1];
+			int x = last.relativeX + (walk.exitDir == 1 ? 1 : walk.exitDir == 3 ? -1 : 0);
+			int y = last.relativeY + (walk.exitDir == 2 ? 1 : walk.exitDir == 0 ? -1 : 0);
+			Assert.True(openOnSide(last, walk.exitDir) >= 2);
+			Assert.DoesNotContain(walk.rooms, r => r.relativeX == x && r.relativeY == y);
+		}
+	}
+
+	/// <summary>The columns holding coins in the pathway's rooms at relativeX 0.</summary>
+	static int[] coinColumns(Pathway pathway)
+	{
+		var columns = new SortedSet<int>();
+		foreach (Room room in pathway.rooms)
+		{
+			for (int x = 0; x < 12; x++)
+			{
+				for (int y = 0; y < 12; y++)
+				{
+					if (room.relativeX == 0 && room.grid[x, y].hasCoin > 0)
+					{
+						columns.Add(x);
+					}
+				}
+			}
+		}
+		return columns.Reverse().ToArray();
+	}
+
+	[Fact]
+	public void CoinsLieInTheMiddleOfEachStepAndAlongTheWholeSCurve()
+	{
+		TestEngine.Reset();
+		int stairs = 0;
+		int curves = 0;
+		for (int seed = 1; seed <= 200; seed++)
+		{
+			UnityEngine.Random.seed = seed;
+			// Stairs built leftward from x = 11: one coin column in the middle of every step.
+			foreach (Pathway stair in new Pathway[] { build(new StairCase()), build(new MineStair()) })
+			{
+				int[] columns = coinColumns(stair);
+				if (stair.entranceDir == 1 && stair.hasCoins && columns.Length > 1)
+				{
+					stairs++;
+					int stepWidth = columns[0] - columns[1];
+					Assert.Equal(11 - stepWidth / 2, columns[0]);
+					Assert.Equal((12 + stepWidth - 1) / stepWidth, columns.Length);
+				}
+			}
+
+			Pathway curve = build(new SCurve());
+			if (curve.hasCoins)
+			{
+				curves++;
+				int coins = 0;
+				foreach (Tile t in curve.rooms[0].grid)
+				{
+					coins += (t.hasCoin > 0) ? 1 : 0;
+				}
+				// The top row to the bend, the drop, and the bottom row to the exit.
+				Assert.Equal(19, coins);
+			}
+		}
+		Assert.True(stairs > 10 && curves > 10);
 	}
 }
