@@ -649,8 +649,8 @@ public class Worm {
 		int outerH = (int) Mathf.Min(287, (segments[0].pos.y + (hitBoxDirt.height + 2) / 2) / (float) tileSize);
 		
 		
-		// curTile is the room holding the current tile. It is only advanced when i or j lands on a
-		// multiple of 12, so it assumes the scan starts on the first room column and row.
+		// curTile is the room holding the current tile. It is advanced when i or j lands on a
+		// multiple of 12, and its row starts over for each column.
 		tilePos curTile = new tilePos(outerX / 12, outerY / 12);
 
 		
@@ -665,6 +665,7 @@ public class Worm {
 		for (int i = outerX; i <= outerW; i++) {
 			if (i % 12 == 0 )
 				curTile.x = i / 12;
+			curTile.y = outerY / 12;
 			for (int j = outerY; j <= outerH; j++) {
 				if( j % 12 == 0 )
 					curTile.y = j / 12;
@@ -751,7 +752,7 @@ public class Worm {
 				// Push direction: away from the head's centre toward the player, plus the unit
 				// vector opposite the worm's heading. The sum is not normalised, so it can be up
 				// to 2x appleForce.
-				Vector2 dir = pos - player.Pos;
+				Vector2 dir = player.Pos - pos;
 				dir.Normalize();
 				
 				dir.x += Mathf.Cos(angle + Mathf.PI);
@@ -919,6 +920,8 @@ public class Worm {
 		pos.y += yDir * tileSize * 12;
 		goal.x += xDir * tileSize * 12;
 		goal.y += yDir * tileSize * 12;
+		prevGoal.x += xDir * tileSize * 12;
+		prevGoal.y += yDir * tileSize * 12;
 	
 		for (int i = 0; i < roomPath.Count; i++) {
 			roomPath[i] = new tilePos(roomPath[i].x + xDir, roomPath[i].y + yDir);

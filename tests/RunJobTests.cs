@@ -160,6 +160,24 @@ public class RunJobTests
 	}
 
 	[Fact]
+	public void ACrumblePointOfTheWormsHeadOnThePlayersTilePushesThePlayerAway()
+	{
+		GameManager gm = TestEngine.StartGame(30);
+		TestEngine.Do("press Right", "press Down", "run 20");
+		Worm worm = gm.Worm;
+		worm.StunnedTimer = 10;
+		worm.Angle = -2.166f;
+		worm.Segments[0].angle = worm.Angle;
+		// The first crumble point is 115 px from the head, 1.19 rad off its heading: here the head
+		// is down and to the left of the player, whose tile that point falls on.
+		float cut = worm.Angle + 1.1938052f;
+		worm.Pos = gm.Player.Pos - new Vector2(Mathf.Cos(cut), Mathf.Sin(cut)) * 115;
+		float velX = gm.Player.Vel.x;
+		TestEngine.Do("run 1");
+		Assert.True(gm.Player.Vel.x - velX > 100);
+	}
+
+	[Fact]
 	public void FinalDeathShowsTheCaptionTheScoresAndTheAwardAndSavesTheRun()
 	{
 		GameManager gm = TestEngine.StartGame(30);
