@@ -154,7 +154,7 @@ public class StoreItem : MonoBehaviour {
 	/// 112 + 2 = 390. Sub items sit 190 below, then 120 apart: newY-190, newY-310.
 	/// </summary>
 	public float setY(float newY){
-		transform.position = new Vector3(transform.position.x, Mathf.Round(newY), transform.position.x);
+		transform.position = new Vector3(transform.position.x, Mathf.Round(newY), transform.position.z);
 		for(int i = 0; i < subItems.Count; i++){
 			subItems[i].setY(newY - 190 - (120*i)); //WEIRD since the parent element is no longer the top-left;
 		}

@@ -219,8 +219,8 @@ public class StoreSectionManager : MonoBehaviour {
 		// This is the scroll value at which the last entry reaches the screen bottom, plus an
 		// 85-unit margin. With topY 500, total height 1200 and a scaled screen of 768, the result
 		// is 500 + 1200 - 768 + 85 = 1017. When the content is shorter than the screen, bottomY
-		// can be below topY, and both easings pull against each other.
-		this.bottomY = this.topY + itemsTotalHeight - Screen.height * this.camScale + 85;
+		// is topY, so the list rests at the top.
+		this.bottomY = Mathf.Max(this.topY, this.topY + itemsTotalHeight - Screen.height * this.camScale + 85);
 		
 		int purchasedItemIndex = -1;
 		for(int ii=0;ii<this.items.Count;ii++){

@@ -106,6 +106,8 @@ public class StoreJobTests
 		Assert.Contains("text storeCoinText: 4", screen);
 		info.TotalCoins = 1000;
 		TestEngine.Do("click itemsButton", "run 2");
+		// The rows are laid out downward and keep their depth.
+		Assert.All(EngineHost.ActiveObjects().Select(o => o.GetComponent<StoreItem>()).Where(i => i != null), i => Assert.Equal(0f, i.transform.position.z));
 
 		// Too few coins for Power Drill (1000 in the trial's list, with 999).
 		info.TotalCoins = 999;
