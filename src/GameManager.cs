@@ -4112,7 +4112,7 @@ public class GameManager : MonoBehaviour
 			MM.addNewMission(mission);
 		}
 		
-		missionName = "Cave Dash";
+		missionName = "Cave Dash 2";
 		if (!MM.isMissionComplete(missionName))
 		{
 			Mission mission = new Mission(missionName, "Complete the Cave in uner 90 seconds.", MissionIcon.MISSION_ICON_TIME, missionLevel);
@@ -4717,7 +4717,7 @@ public class GameManager : MonoBehaviour
 			MM.addNewMission(mission);
 		}
 		
-		missionName = "Time Dash 4";
+		missionName = "Time Dash 5";
 		if (!MM.isMissionComplete(missionName))
 		{
 			Mission mission = new Mission(missionName, "Collect 180 grubies in 60 seconds.", MissionIcon.MISSION_ICON_TIME, missionLevel);

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -56,6 +57,21 @@ public class MissionJobTests
 		screen = Program.ScreenText();
 		Assert.Contains("text pauseMissions: Missions done: 1/118 / Collect 50 grubies. 0/50", screen);
 		Assert.DoesNotContain("Bomb the Worm.", screen);
+	}
+
+	[Fact]
+	public void AMissionDoneLeavesTheOtherMissionsOfLikeNamesWaiting()
+	{
+		startWith(30);
+		PlayerPrefs.SetInt("MISSION_CAVE_DASH", 1);
+		PlayerPrefs.SetInt("MISSION_TIME_DASH_4", 1);
+		PlayerPrefs.Save();
+		GameManager gm = start();
+		string[] waiting = gm.MM.CurMissions.Concat(gm.MM.NewMissions).Select(m => m.Description).ToArray();
+		Assert.DoesNotContain("Collect 50 grubies in 30 seconds in the Cave.", waiting);
+		Assert.Contains("Complete the Cave in uner 90 seconds.", waiting);
+		Assert.DoesNotContain("Collect 150 grubies in 50 seconds", waiting);
+		Assert.Contains("Collect 180 grubies in 60 seconds.", waiting);
 	}
 
 	[Fact]
