@@ -547,7 +547,14 @@ public class SpriteManager : MonoBehaviour
 			LinkedListNode<SpriteTileScript> tempNode = curSpriteNode;
 			curSpriteNode = tempNode.Next;
 			
-			grid[tempNode.Value.GridPos.x][tempNode.Value.GridPos.y].hasSprite = false;
+			if (!tempNode.Value.IsBackground)
+			{
+				grid[tempNode.Value.GridPos.x][tempNode.Value.GridPos.y].hasSprite = false;
+			}
+			else
+			{
+				grid[tempNode.Value.GridPos.x][tempNode.Value.GridPos.y].hasBgSprite = false;
+			}
 			tempNode.Value.deactivate();
 			 
 			deactivatedSpriteTiles.AddToHead(tempNode);			
@@ -894,6 +901,7 @@ public class SpriteManager : MonoBehaviour
 				{
 					if (tempTile.type != -15)
 					{
+						tempTile.hasSprite = true;
 						setTileSprites(tempTile, thisPos.x, thisPos.y, totalScrollPix);
 					}
 				}
