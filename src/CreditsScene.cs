@@ -62,12 +62,12 @@ public class CreditsScene : MonoBehaviour
 		{
 			for(int i = 0; i < numTiles; i++)
 			{
-				int num = i;
+				int spriteNum = i;
 				// Indices 0-7 use their own sprite; every index from 8 up maps to 0, 1 or 2, so
 				// those three sprites are picked far more often by a random index.
 				if(i >= 8)
-					num = i % 3;
-				tileIDs[j,i] = tile.GetSpriteIdByName(names[j]+num.ToString());
+					spriteNum = i % 3;
+				tileIDs[j,i] = tile.GetSpriteIdByName(names[j]+spriteNum.ToString());
 			}
 		}
 

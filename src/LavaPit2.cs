@@ -11,30 +11,30 @@ public class LavaPit2 : Pathway {
         this.exitDir = (this.entranceDir + 2) % 4;
         Room pathRoom = new Room(0, 0);
         pathRoom.setWallsFromEntranceExit(this.entranceDir, this.exitDir);
-        int num = UnityEngine.Random.Range(2, 4);
-        pathRoom.setRect(0, 12 - num - 1, 12, num, 1);
-        int num2 = num - UnityEngine.Random.Range(1, 3);
-        num2 = UnityEngine.Mathf.Max(1, num2);
-        int num3 = UnityEngine.Random.Range(3, 7);
-        // Centres the pit: width 5 gives num4 = 4, covering columns 4 to 8.
-        int num4 = 6 - num3 / 2;
-        pathRoom.setRect(num4, 12 - num2 - 1, num3, num2, 50);
-        int num5 = UnityEngine.Random.Range(0, 4);
-        int num6 = UnityEngine.Random.Range(0, 3);
-        pathRoom.setRect(0, 12 - num - num5 - 1, num6, num5, 1);
-        // num7 lies between 1 and num5, so the inner step is never taller than the ledge it sits
-        // beside, and is 0 when num5 is 0.
-        int num7 = num5 - UnityEngine.Random.Range(0, num5);
-        pathRoom.setRect(num6, 12 - num - num7 - 1, 1, num7, 1);
-        int num8 = UnityEngine.Random.Range(0, 4);
-        int num9 = UnityEngine.Random.Range(0, 3);
-        pathRoom.setRect(12 - num9, 12 - num - num8 - 1, num9, num8, 1);
-        int num10 = num8 - UnityEngine.Random.Range(0, num8);
-        pathRoom.setRect(12 - num9 - 1, 12 - num - num10 - 1, 1, num10, 1);
+        int floorHeight = UnityEngine.Random.Range(2, 4);
+        pathRoom.setRect(0, 12 - floorHeight - 1, 12, floorHeight, 1);
+        int pitDepth = floorHeight - UnityEngine.Random.Range(1, 3);
+        pitDepth = UnityEngine.Mathf.Max(1, pitDepth);
+        int pitWidth = UnityEngine.Random.Range(3, 7);
+        // Centres the pit: width 5 gives pitX = 4, covering columns 4 to 8.
+        int pitX = 6 - pitWidth / 2;
+        pathRoom.setRect(pitX, 12 - pitDepth - 1, pitWidth, pitDepth, 50);
+        int leftLedgeHeight = UnityEngine.Random.Range(0, 4);
+        int leftLedgeWidth = UnityEngine.Random.Range(0, 3);
+        pathRoom.setRect(0, 12 - floorHeight - leftLedgeHeight - 1, leftLedgeWidth, leftLedgeHeight, 1);
+        // leftStepHeight lies between 1 and leftLedgeHeight, so the inner step is never taller
+        // than the ledge it sits beside, and is 0 when leftLedgeHeight is 0.
+        int leftStepHeight = leftLedgeHeight - UnityEngine.Random.Range(0, leftLedgeHeight);
+        pathRoom.setRect(leftLedgeWidth, 12 - floorHeight - leftStepHeight - 1, 1, leftStepHeight, 1);
+        int rightLedgeHeight = UnityEngine.Random.Range(0, 4);
+        int rightLedgeWidth = UnityEngine.Random.Range(0, 3);
+        pathRoom.setRect(12 - rightLedgeWidth, 12 - floorHeight - rightLedgeHeight - 1, rightLedgeWidth, rightLedgeHeight, 1);
+        int rightStepHeight = rightLedgeHeight - UnityEngine.Random.Range(0, rightLedgeHeight);
+        pathRoom.setRect(12 - rightLedgeWidth - 1, 12 - floorHeight - rightStepHeight - 1, 1, rightStepHeight, 1);
         // Clears three rows above the pit after the ledges, so ledges never block the way over it.
-        pathRoom.setRect(num4, 12 - num2 - 4, num3, 3, 0);
+        pathRoom.setRect(pitX, 12 - pitDepth - 4, pitWidth, 3, 0);
         if (this.hasCoins) {
-            pathRoom.setRect(num4, 12 - num - 2, num3, 1, -10);
+            pathRoom.setRect(pitX, 12 - floorHeight - 2, pitWidth, 1, -10);
         }
         this.rooms.Add(pathRoom);
     }

@@ -22,33 +22,33 @@ public class TightCorner : Pathway {
             }
         }
         pathRoom.setRect(4, 4, 8, 8, 1);
-        int num = UnityEngine.Random.Range(2, 5);
-        pathRoom.setRect(0, 12 - num, 12, num, 1);
-        int num2 = UnityEngine.Random.Range(1, 3);
-        pathRoom.setRect(2, 12 - num - num2, 12, num, 1);
-        int num3 = UnityEngine.Random.Range(2, 5);
-        pathRoom.setRect(12 - num3, 0, num3, 12, 1);
-        int num4 = UnityEngine.Random.Range(1, 3);
-        pathRoom.setRect(12 - num3 - num4, 2, num4, 12, 1);
+        int floorHeight = UnityEngine.Random.Range(2, 5);
+        pathRoom.setRect(0, 12 - floorHeight, 12, floorHeight, 1);
+        int floorStep = UnityEngine.Random.Range(1, 3);
+        pathRoom.setRect(2, 12 - floorHeight - floorStep, 12, floorHeight, 1);
+        int wallWidth = UnityEngine.Random.Range(2, 5);
+        pathRoom.setRect(12 - wallWidth, 0, wallWidth, 12, 1);
+        int wallStep = UnityEngine.Random.Range(1, 3);
+        pathRoom.setRect(12 - wallWidth - wallStep, 2, wallStep, 12, 1);
         for (int j = 0; j < this.entranceDir; j++) {
             pathRoom.rotateClockwise();
         }
         if (UnityEngine.Random.value < 0.8f && this.usingBouncers) {
-            int num5 = UnityEngine.Random.Range(0, 12);
+            int bouncerX = UnityEngine.Random.Range(0, 12);
             // Scans from row 10 down so k + 1 stays in range; the bouncer goes on the first open
             // cell with solid at k + 1 in the chosen column.
             for (int k = 10; k >= 0; k--) {
-                if (pathRoom.grid[num5, k].type == 0 && pathRoom.grid[num5, k + 1].type == 1) {
-                    pathRoom.grid[num5, k].type = 52;
+                if (pathRoom.grid[bouncerX, k].type == 0 && pathRoom.grid[bouncerX, k + 1].type == 1) {
+                    pathRoom.grid[bouncerX, k].type = 52;
                     break;
                 }
             }
         }
         // Swapping afterwards keeps the geometry valid since a corner works either way.
         if (UnityEngine.Random.value < 0.5f) {
-            int num6 = this.entranceDir;
+            int oldEntranceDir = this.entranceDir;
             this.entranceDir = this.exitDir;
-            this.exitDir = num6;
+            this.exitDir = oldEntranceDir;
         }
         this.rooms.Add(pathRoom);
     }
