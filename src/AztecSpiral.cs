@@ -14,7 +14,7 @@ public class AztecSpiral : Pathway {
         this.exitDir = 1;
         this.hasCoins = false;
         int tileInfo = this.hasCoins ? 1 : 0;
-        bool useHologram = this.usingHologram && (double) UnityEngine.Random.value < 0.3;
+        bool useHologram = this.usingHologram && UnityEngine.Random.value < 0.3;
         Room bottomLeft = new Room(0, 0);
         bottomLeft.setRect(0, 0, 12, 12, 1);
         // The hologram fill leaves a one-tile solid border on the block's outside edges.

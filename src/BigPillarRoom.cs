@@ -11,14 +11,14 @@ public class BigPillarRoom : Pathway {
     /// top.
     /// </summary>
     public override void typeSetup() {
-        if ((double) UnityEngine.Random.value < 0.6) {
-            this.entranceDir = (double) UnityEngine.Random.value < 0.5 ? 3 : 1;
+        if (UnityEngine.Random.value < 0.6) {
+            this.entranceDir = UnityEngine.Random.value < 0.5 ? 3 : 1;
             this.exitDir = (this.entranceDir + 2) % 4;
-        } else if ((double) UnityEngine.Random.value < 0.5) {
+        } else if (UnityEngine.Random.value < 0.5) {
             this.entranceDir = 0;
-            this.exitDir = ((double) UnityEngine.Random.value < 0.5) ? 3 : 1;
+            this.exitDir = (UnityEngine.Random.value < 0.5) ? 3 : 1;
         } else {
-            this.entranceDir = ((double) UnityEngine.Random.value < 0.5) ? 3 : 1;
+            this.entranceDir = (UnityEngine.Random.value < 0.5) ? 3 : 1;
             this.exitDir = 0;
         }
         // Height 4..10 and width 3..6. The pillar stands on the bottom row, centred: width 5 gives
@@ -36,7 +36,7 @@ public class BigPillarRoom : Pathway {
         room.setTile(pillarX - 2, pillarY + 1, 1);
         room.setRect(pillarX + pillarWidth, pillarY, 2, 1, 1);
         room.setTile(pillarX + pillarWidth + 1, pillarY + 1, 1);
-        if (this.usingSpikes && (double) UnityEngine.Random.value < 0.15000000596046448) {
+        if (this.usingSpikes && UnityEngine.Random.value < 0.15f) {
             // Spike columns hug both pillar sides, from two rows below the top, for pillarHeight-3
             // rows.
             room.setSpikes(pillarX - 1, pillarY + 2, 1, pillarHeight - 3, 3);
@@ -47,12 +47,12 @@ public class BigPillarRoom : Pathway {
             room.setRect(pillarX - 2, pillarY - 1, width, 1, -10);
             // A single middle tile exists only for an odd row width, e.g. width 7 puts it at
             // offset 3.
-            if ((double) UnityEngine.Random.value < 0.5 && (pillarWidth + 4) % 2 == 1) {
+            if (UnityEngine.Random.value < 0.5 && (pillarWidth + 4) % 2 == 1) {
                 room.setTile(pillarX - 2 + width / 2, pillarY - 1, -11);
             }
         }
         // Half turn of the room, so both directions shift by 2 to stay matched.
-        if ((double) UnityEngine.Random.value < 0.25) {
+        if (UnityEngine.Random.value < 0.25) {
             room.rotateClockwise();
             room.rotateClockwise();
             this.entranceDir = (this.entranceDir + 2) % 4;

@@ -6,7 +6,7 @@ public class GrooveHall : Pathway {
     }
 
     public override void typeSetup() {
-        bool headsRight = (double) UnityEngine.Random.value < 0.5;
+        bool headsRight = UnityEngine.Random.value < 0.5;
         this.entranceDir = (headsRight ? 3 : 1);
         this.exitDir = (this.entranceDir + 2) % 4;
         // Heights and block width are 2..3. The hall is 2..5 rooms long, running toward x positive
@@ -16,7 +16,7 @@ public class GrooveHall : Pathway {
         int blockWidth = UnityEngine.Random.Range(2, 4);
         int roomCount = UnityEngine.Random.Range(2, 6);
         // Spikes are used only when the floor blocks are 3 tall.
-        bool hasSpikes = this.usingSpikes && (double) UnityEngine.Random.value < 0.15 && bottomHeight > 2;
+        bool hasSpikes = this.usingSpikes && UnityEngine.Random.value < 0.15 && bottomHeight > 2;
         for (int i = 0; i < roomCount; i++) {
             int roomX = headsRight ? i : (-i);
             Room room = new Room(roomX, 0);

@@ -6,18 +6,18 @@ public class HourGlass : Pathway {
     }
 
     public override void typeSetup() {
-        bool hasPillarRoom = ((double) UnityEngine.Random.value < 0.5);
-        bool hasGlassRoom = ((double) UnityEngine.Random.value < 0.5);
-        bool enterFromTop = ((double) UnityEngine.Random.value < 0.5);
+        bool hasPillarRoom = (UnityEngine.Random.value < 0.5);
+        bool hasGlassRoom = (UnityEngine.Random.value < 0.5);
+        bool enterFromTop = (UnityEngine.Random.value < 0.5);
         // Rerolls until at least one of the two rooms exists.
         while (!hasPillarRoom && !hasGlassRoom) {
-            hasPillarRoom = ((double) UnityEngine.Random.value < 0.5);
-            hasGlassRoom = ((double) UnityEngine.Random.value < 0.6);
+            hasPillarRoom = (UnityEngine.Random.value < 0.5);
+            hasGlassRoom = (UnityEngine.Random.value < 0.6);
         }
         this.entranceDir = (enterFromTop ? 0 : 2);
         this.exitDir = (this.entranceDir + 2) % 4;
-        int pillarTile = ((double) UnityEngine.Random.value < 0.3) ? -51 : 1;
-        int slopeSize = ((double) UnityEngine.Random.value < 0.75) ? 4 : 3;
+        int pillarTile = (UnityEngine.Random.value < 0.3) ? -51 : 1;
+        int slopeSize = (UnityEngine.Random.value < 0.75) ? 4 : 3;
         int glassMiddle = UnityEngine.Random.Range(5, 7);
         Room glassRoom = new Room(0, 0);
         Room pillarRoom = new Room(0, 0);
@@ -34,10 +34,10 @@ public class HourGlass : Pathway {
             if (!hasGlassRoom) {
                 pillarHeight = 6;
             }
-            int pillarWidth = ((double) UnityEngine.Random.value < 0.5) ? 2 : 4;
+            int pillarWidth = (UnityEngine.Random.value < 0.5) ? 2 : 4;
             pillarRoom.setRect(6 - pillarWidth / 2, pillarY, pillarWidth, pillarHeight, pillarTile);
             if (this.hasCoins) {
-                int x = ((double) UnityEngine.Random.value < 0.5) ? 2 : 8;
+                int x = (UnityEngine.Random.value < 0.5) ? 2 : 8;
                 pillarRoom.setRect(x, 5, 2, 7, -10);
             }
         }
@@ -51,7 +51,7 @@ public class HourGlass : Pathway {
             }
             if (this.hasCoins) {
                 int x2 = 5;
-                int coinStep = ((double) UnityEngine.Random.value < 0.5) ? 1 : -1;
+                int coinStep = (UnityEngine.Random.value < 0.5) ? 1 : -1;
                 // Five 2-wide coins in a diagonal starting at (5,7), leaning left or right.
                 for (int k = 0; k < 5; k++) {
                     glassRoom.setRect(x2 + k * coinStep, 7 + k, 2, 1, -10);

@@ -9,7 +9,7 @@ public class LavaTrap : Pathway {
     /// The room is laid out for a left entrance and mirrored when entering from the right.
     /// </summary>
     public override void typeSetup() {
-        bool headsRight = (double) UnityEngine.Random.value < 0.5;
+        bool headsRight = UnityEngine.Random.value < 0.5;
         this.entranceDir = (headsRight ? 3 : 1);
         this.exitDir = (this.entranceDir + 2) % 4;
         int ceilingHeight = UnityEngine.Random.Range(2, 4);
@@ -23,8 +23,8 @@ public class LavaTrap : Pathway {
         int poolX = UnityEngine.Random.Range(3, 5);
         int poolWidth = UnityEngine.Random.Range(2, 5);
         int poolDepth = UnityEngine.Random.Range(2, 6);
-        int ledgeExtra = ((double) UnityEngine.Random.value < 0.7) ? 1 : 2;
-        int ledgeHeight = ((double) UnityEngine.Random.value < 0.7) ? 1 : 2;
+        int ledgeExtra = (UnityEngine.Random.value < 0.7) ? 1 : 2;
+        int ledgeHeight = (UnityEngine.Random.value < 0.7) ? 1 : 2;
         // Pool with left edge 3..4, width 2..4 and depth 2..5, bottom at row 10. A ledge overhangs
         // its left side.
         room.setRect(poolX, 11 - poolDepth, poolWidth, poolDepth, -51);
@@ -38,7 +38,7 @@ public class LavaTrap : Pathway {
         this.hasCoins = true;
         if (this.hasCoins) {
             room.setRect(poolX - ledgeExtra, 11 - poolDepth - ledgeHeight - 3, ledgeExtra + poolWidth, 2, -10);
-            int tileInfo = ((double) UnityEngine.Random.value < 0.2) ? -11 : -10;
+            int tileInfo = (UnityEngine.Random.value < 0.2) ? -11 : -10;
             room.setRect(poolX - 2, 11 - poolDepth, 2, poolDepth, tileInfo);
         }
         if (this.entranceDir == 1) {

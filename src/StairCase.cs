@@ -11,13 +11,13 @@ public class StairCase : Pathway {
     /// per stepWidth columns, until floorY reaches the top or bottom limit.
     /// </summary>
     public override void typeSetup() {
-        this.entranceDir = (((double) UnityEngine.Random.value < 0.5) ? 1 : 3);
+        this.entranceDir = ((UnityEngine.Random.value < 0.5) ? 1 : 3);
         this.exitDir = (this.entranceDir + 2) % 4;
         int direction = (this.entranceDir == 1) ? -1 : 1;
-        int slope = ((double) UnityEngine.Random.value < 0.5) ? -1 : 1;
+        int slope = (UnityEngine.Random.value < 0.5) ? -1 : 1;
         int roomsTall = UnityEngine.Random.Range(1, 5);
         int stepWidth = UnityEngine.Random.Range(1, 5);
-        int stepRise = ((double) UnityEngine.Random.value < 0.5) ? 1 : 2;
+        int stepRise = (UnityEngine.Random.value < 0.5) ? 1 : 2;
         int passageHeight = UnityEngine.Random.Range(4, 6);
         if (stepRise == 2) {
             passageHeight++;
@@ -30,7 +30,7 @@ public class StairCase : Pathway {
             floorY = passageHeight + 1;
         }
         int columnX = 0;
-        this.hasCoins = ((double) UnityEngine.Random.value < 0.4);
+        this.hasCoins = (UnityEngine.Random.value < 0.4);
         float bigCoinChance = 0.05f;
         while ((floorY - passageHeight > 0 && slope == -1) || (floorY < roomsTall * 12 - 1 && slope == 1)) {
             List<Room> column = new List<Room>();
@@ -46,7 +46,7 @@ public class StairCase : Pathway {
                         // offset, so each room gets only its own slice.
                         column[k].setRect(j, floorY - passageHeight - k * 12, stepWidth, passageHeight, 0);
                         if (this.hasCoins) {
-                            int tileInfo = ((double) UnityEngine.Random.value < (double) bigCoinChance) ? -11 : -10;
+                            int tileInfo = (UnityEngine.Random.value < bigCoinChance) ? -11 : -10;
                             column[k].setTile(j + stepWidth / 2, floorY - passageHeight - k * 12 + passageHeight / 2, tileInfo);
                         }
                     }
@@ -63,7 +63,7 @@ public class StairCase : Pathway {
                             column[m].setRect(l - n, floorY - passageHeight - m * 12, 1, passageHeight, 0);
                         }
                         if (this.hasCoins) {
-                            int tileInfo2 = ((double) UnityEngine.Random.value < (double) bigCoinChance) ? -11 : -10;
+                            int tileInfo2 = (UnityEngine.Random.value < bigCoinChance) ? -11 : -10;
                             if (slope == 1) {
                                 column[m].setTile(l - stepWidth / 2, floorY - passageHeight - m * 12 + passageHeight / 2 - 1, tileInfo2);
                             } else {

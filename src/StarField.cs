@@ -12,8 +12,8 @@ public class StarField : Pathway {
     /// </summary>
     public override void typeSetup() {
         this.overlapNeeded = 3;
-        this.hasCoins = ((double) UnityEngine.Random.value < 0.15);
-        this.entranceDir = (double) UnityEngine.Random.value < 0.5 ? 3 : 1;
+        this.hasCoins = (UnityEngine.Random.value < 0.15);
+        this.entranceDir = UnityEngine.Random.value < 0.5 ? 3 : 1;
         // The exit is always opposite the entrance, so this pathway is a straight horizontal pass.
         this.exitDir = (this.entranceDir + 2) % 4;
         // Int Random.Range excludes the upper bound, so there are 1 to 3 middle columns.
@@ -87,13 +87,13 @@ public class StarField : Pathway {
         // random.
         int columnStep = 4;
         int rowStep = 3;
-        if ((double) UnityEngine.Random.value < 0.5) {
+        if (UnityEngine.Random.value < 0.5) {
             columnStep = 3;
             rowStep = 4;
         }
         // A rowShift of 1 or rowStep-1 staggers each column by one row down or up, modulo rowStep.
         // For example rowStep 3, start 0, shift 2 gives columns starting at rows 0, 2, 1, 0.
-        int rowShift = ((double) UnityEngine.Random.value < 0.5) ? 1 : (rowStep - 1);
+        int rowShift = (UnityEngine.Random.value < 0.5) ? 1 : (rowStep - 1);
         int tileInfo;
         // Range(0,7) yields 0..6, so 54 and 51 each come up 2/7 of the time, -51 1/7 and 1 2/7.
         int tileRoll = UnityEngine.Random.Range(0, 7);
@@ -118,7 +118,7 @@ public class StarField : Pathway {
             for (int l = 0; l < 12; l += columnStep) {
                 for (int m = offset; m < 12; m += rowStep) {
                     this.rooms[k].setTile(l, m, tileInfo);
-                    if (tileInfo == -10 && (double) UnityEngine.Random.value < 0.2) {
+                    if (tileInfo == -10 && UnityEngine.Random.value < 0.2) {
                         this.rooms[k].setTile(l, m, -11);
                     }
                 }

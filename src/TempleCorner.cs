@@ -10,7 +10,7 @@ public class TempleCorner : Pathway {
     /// </summary>
     public override void typeSetup() {
         this.entranceDir = UnityEngine.Random.Range(0, 4);
-        this.exitDir = (((double) UnityEngine.Random.value < 0.5) ? (this.entranceDir + 1) : (this.entranceDir + 3));
+        this.exitDir = ((UnityEngine.Random.value < 0.5) ? (this.entranceDir + 1) : (this.entranceDir + 3));
         this.exitDir %= 4;
         Room room = new Room(0, 0);
         bool[] openSides = new bool[4];

@@ -27,7 +27,7 @@ public class WindingCyberPath : Pathway {
             while (!isFree && attempts < maxAttempts) {
                 attempts++;
                 isFree = true;
-                toDir = ((double) UnityEngine.Random.value < 0.5) ? (fromDir + 1) : (fromDir + 3);
+                toDir = (UnityEngine.Random.value < 0.5) ? (fromDir + 1) : (fromDir + 3);
                 toDir %= 4;
                 nextPos = new tilePos(position);
                 if (toDir == 0) {
