@@ -3083,7 +3083,7 @@ public class GameManager : MonoBehaviour
 		tilePos tile = player.CurTile;
 		
 		
-		if (itemID == (int)(Tile.TileType.GIANT_COIN))
+		if (itemID == Tile.TileType.GIANT_COIN)
 		{
 			breakOpenGiantCoin(tile);
 			return;
@@ -3099,7 +3099,7 @@ public class GameManager : MonoBehaviour
 
 		// A bomb pickup drops a bomb at once unless bomb dropping is advanced, in which case it
 		// becomes a held item.
-		if (itemID == (int)(Tile.TileType.ITEM_BOMB) && !mapManager.ItemsAdvanced[(int)Item.ItemType.BOMB_DROP])
+		if (itemID == Tile.TileType.ITEM_BOMB && !mapManager.ItemsAdvanced[(int)Item.ItemType.BOMB_DROP])
 		{
 			dropBomb(tile.x * tileSize, tile.y * tileSize);
 		}
@@ -3117,41 +3117,41 @@ public class GameManager : MonoBehaviour
 			
 			switch (itemID)
 			{
-			case (int)(Tile.TileType.ITEM_GAS):
+			case Tile.TileType.ITEM_GAS:
 				curItem = new GasTank();
 				break;
 				
-			case (int)(Tile.TileType.ITEM_ICE):
+			case Tile.TileType.ITEM_ICE:
 				curItem = new IceTouch();
 				break;
 				
-			case (int)(Tile.TileType.ITEM_SPICE):
+			case Tile.TileType.ITEM_SPICE:
 				curItem = new SlowSpice();	
 				break;
 				
-			case (int)(Tile.TileType.ITEM_BOMB):
+			case Tile.TileType.ITEM_BOMB:
 				curItem = new BombDrop();
 				break;
 				
-			case (int)(Tile.TileType.ITEM_SPRING):
+			case Tile.TileType.ITEM_SPRING:
 				curItem = new SpringShoes();
 				break;
 				
-			case (int)(Tile.TileType.ITEM_BLOCK_TO_COIN):
+			case Tile.TileType.ITEM_BLOCK_TO_COIN:
 				curItem = new Block2Coin();
 				break;
 				
-			case (int)(Tile.TileType.ITEM_DRILL):
+			case Tile.TileType.ITEM_DRILL:
 				curItem = new Drill();
 				break;
 				
-			case (int)(Tile.TileType.ITEM_WAND):
+			case Tile.TileType.ITEM_WAND:
 				curItem = new CoinMagnet();
 				break;
-			case (int)(Tile.TileType.ITEM_SKUNK):
+			case Tile.TileType.ITEM_SKUNK:
 				curItem = new SkunkJuice();
 				break;
-			case (int)(Tile.TileType.ITEM_COFFEE):
+			case Tile.TileType.ITEM_COFFEE:
 				curItem = new Coffee();
 				break;
 			}
@@ -3161,7 +3161,7 @@ public class GameManager : MonoBehaviour
 			{
 				// Indexes the advanced flags by offset from ITEM_GAS. This requires the item tile
 				// types to be contiguous and in the same order as Item.ItemType.
-				bool isAdvanced = mapManager.ItemsAdvanced[itemID - (int)(Tile.TileType.ITEM_GAS)];
+				bool isAdvanced = mapManager.ItemsAdvanced[itemID - Tile.TileType.ITEM_GAS];
 				
 				curItem.setup(player, worm, SM, itemID, isAdvanced, tileSize, camScale);
 				

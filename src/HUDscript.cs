@@ -251,7 +251,7 @@ public class HUDscript : MonoBehaviour {
 				float flickerTime = (Time.time % flickerInterval) / flickerInterval;
 				// flickerTime lies in [0,1), so the index runs from 0 to 4 and stays inside
 				// jumpBarGasTankIds.
-				int flickerItem = (int)Mathf.Floor( (float)(NUM_JUMP_BAR_LEVELS+1) * flickerTime);
+				int flickerItem = (int)Mathf.Floor( (NUM_JUMP_BAR_LEVELS+1) * flickerTime);
 				item = jumpBarGasTankIds[flickerItem];
 				
 			}

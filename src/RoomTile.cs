@@ -34,8 +34,8 @@ public class RoomTile {
     /// </summary>
     public void clear() {
         // With no bits set, checkHasFlag returns false for any nonzero flag.
-        mapInfo = (RoomMapInfoFlags)0;
-        gameInfo = (RoomGameInfoFlags)0;
+        mapInfo = RoomMapInfoFlags.NONE;
+        gameInfo = RoomGameInfoFlags.NONE;
     }
     /// <summary>
     /// Checks the has flag.

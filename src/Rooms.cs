@@ -42,7 +42,7 @@ public class EmergencyRoom : Pathway
 
 		int color = Room.COLOR_TEAL;
 
-		rooms[0].setRect(0, 0, tileMapWidth, tileMapHeight, (int)TileType.EMPTY); //Clear terrain
+		rooms[0].setRect(0, 0, tileMapWidth, tileMapHeight, TileType.EMPTY); //Clear terrain
 		rooms[0].setWallsFromEntranceExit(entranceDir, exitDir);
 
 		//Area Decoration
@@ -59,13 +59,13 @@ public class EmergencyRoom : Pathway
                     // The x range is 1 to tileMapWidth-2 because Range's upper bound is exclusive.
                     // This keeps the patches off the two edge columns, and the same x may be
                     // picked more than once.
-                    rooms[0].setTile(UnityEngine.Random.Range(1, tileMapWidth - 1), 1, (int)TileType.TERRAIN);
+                    rooms[0].setTile(UnityEngine.Random.Range(1, tileMapWidth - 1), 1, TileType.TERRAIN);
                 }
             }
             if (entranceDir != 2 && exitDir != 2) {
                 int terrainPatches = UnityEngine.Random.Range(2, 9);
                 for (int i = 0; i < terrainPatches; ++i) {
-                    rooms[0].setTile(UnityEngine.Random.Range(1, tileMapWidth - 1), 10, (int)TileType.TERRAIN);
+                    rooms[0].setTile(UnityEngine.Random.Range(1, tileMapWidth - 1), 10, TileType.TERRAIN);
                 }
             }
 		} else if (areaNum == (int)Area.CITRINE) {
@@ -73,19 +73,19 @@ public class EmergencyRoom : Pathway
 			// squares share the centre at 6. With ringWidth 6 the outer square spans 3 to 8 and
 			// the inner one 4 to 7.
 			int ringWidth = UnityEngine.Random.Range(1,4) * 2;
-            int type1 = (int)TileType.TERRAIN;
-            int type2 = UnityEngine.Random.value < 0.5f ? (int)TileType.TERRAIN : (int)TileType.EMPTY;
+            int type1 = TileType.TERRAIN;
+            int type2 = UnityEngine.Random.value < 0.5f ? TileType.TERRAIN : TileType.EMPTY;
 			rooms[0].setRect(6-(ringWidth/2), 6-(ringWidth/2), ringWidth, ringWidth, type1);
 			// When type2 is TERRAIN the square is left solid. When it is EMPTY the middle is
 			// hollowed out, leaving a ring one tile thick.
 			rooms[0].setRect(6-((ringWidth-2)/2), 6-((ringWidth-2)/2), ringWidth-2, ringWidth-2, type2);
 			
 		} else if (areaNum == (int)Area.EMERALD) {
-            rooms[0].setRect(0, 0, tileMapWidth, tileMapHeight, (int)TileType.EMPTY); //Clear terrain
+            rooms[0].setRect(0, 0, tileMapWidth, tileMapHeight, TileType.EMPTY); //Clear terrain
 
             int height = UnityEngine.Random.Range(4, 11);
             int width = UnityEngine.Random.Range(3, 7);
-            int type = (int)TileType.TERRAIN;
+            int type = TileType.TERRAIN;
             // Centres the pillar on column 6. With width 5 it starts at x = 4, and with height 4
             // it fills the bottom 4 rows.
             int x = 6-(width/2); 
@@ -109,7 +109,7 @@ public class EmergencyRoom : Pathway
             if (hasCoins) {
                 // The coin row sits one tile above the pillar and is width+4 wide, so it also
                 // covers the two-tile stairs on each side.
-                rooms[0].setRect(x-2, y-1, width+4, 1, (int)TileType.COIN);
+                rooms[0].setRect(x-2, y-1, width+4, 1, TileType.COIN);
             }
 
             //Rotate until the side the structure stands on is free of the entrance and exit
@@ -131,7 +131,7 @@ public class EmergencyRoom : Pathway
         // colour. Tiles of any other type keep their type.
         for (int x = 0; x < tileMapWidth; ++x) {
             for (int y = 0; y < tileMapHeight; ++y) {
-                if (rooms[0].grid[x, y].type == (int)TileType.TERRAIN) {
+                if (rooms[0].grid[x, y].type == TileType.TERRAIN) {
                     rooms[0].grid[x, y].type = (sbyte)color;
                 }
             }
@@ -249,7 +249,7 @@ public class IntroRoom : Pathway
 				for (int x = 0; x < 7; ++x) {
 					for (int y = 0; y < 7; ++y) {
 						//Cycle between all the tool colors
-						room.setTile(x+1, y+2, (int)TileType.COLOR_CYCLE, x, y);
+						room.setTile(x+1, y+2, TileType.COLOR_CYCLE, x, y);
 					}
 				}
 			}
@@ -354,7 +354,7 @@ public class IntroRoom : Pathway
 		Room room5 = new Room(cPos.x, cPos.y);
 		room5.setRect(0, 0, cornerBoxSize, tileMapHeight);
 		room5.setRect(tileMapWidth-cornerBoxSize,0, cornerBoxSize, 1);
-		room5.setRect(cornerBoxSize, tileMapHeight-1, tileMapWidth, 1, (int)TileType.EMPTY);
+		room5.setRect(cornerBoxSize, tileMapHeight-1, tileMapWidth, 1, TileType.EMPTY);
 		room5.placeTutorialFrame(6, 5, 12, 6);
 		rooms.Add(room5);
 		
@@ -364,18 +364,18 @@ public class IntroRoom : Pathway
 		room6.setWalls(false, true, false, false);
 		room6.setRect(0, 0, 3, 1);
         room6.setRect(tileMapWidth-3, 0, 3, 1);
-		room6.setRect(0, tileMapHeight-1, tileMapWidth-2, 1, (int)TileType.EMPTY);
+		room6.setRect(0, tileMapHeight-1, tileMapWidth-2, 1, TileType.EMPTY);
         room6.placeTutorialFrame(-1, 5, 7, 6);
 		rooms.Add(room6);
 		
 		Room room7 = new Room(cPos.x-1, cPos.y+1);
-        room7.setRect(0, 0, tileMapWidth, tileMapHeight, (int)TileType.EMPTY);
+        room7.setRect(0, 0, tileMapWidth, tileMapHeight, TileType.EMPTY);
 		room7.setRect(0, 0, cornerBoxSize, tileMapHeight);
 		room7.setRect(0, 3, tileMapWidth, tileMapHeight-3);
 		rooms.Add(room7);
 		
 		Room room8 = new Room(cPos.x, cPos.y+1);
-        room8.setRect(0, 0, tileMapWidth, tileMapHeight, (int)TileType.EMPTY);
+        room8.setRect(0, 0, tileMapWidth, tileMapHeight, TileType.EMPTY);
 		room8.setRect(tileMapWidth-1, 0, 1, tileMapHeight);
 		room8.setRect(0, 3, tileMapWidth, tileMapHeight-3);
 		rooms.Add(room8);
@@ -385,13 +385,13 @@ public class IntroRoom : Pathway
 		room9.setRect(0, 0, 3, tileMapHeight);
 		room9.setRect(0, 0, tileMapWidth, 1);
         room9.setRect(tileMapWidth - 3, tileMapHeight - 1, 3, 1);
-		room9.setRect(8, 0, 4, 1, (int)TileType.EMPTY);
+		room9.setRect(8, 0, 4, 1, TileType.EMPTY);
 		room9.placeTutorialFrame(9, 1, 4, 8);
 		rooms.Add(room9);
 		
 		Room room10 = new Room(cPos.x+1, cPos.y-1);
 		room10.setWalls(true, false, true, false);
-		room10.setRect(0, 0, tileMapWidth, 1, (int)TileType.EMPTY);
+		room10.setRect(0, 0, tileMapWidth, 1, TileType.EMPTY);
 		room10.placeTutorialFrame(-1, 1, 13, 8);
 		rooms.Add(room10);
 		
@@ -426,10 +426,10 @@ public class IntroRoom : Pathway
             if (i == 0 || i == cpY) {
                 tempY2 = 0;
             }
-			r.setRect(tileMapWidth-narrowWidth-1, tempY, narrowWidth, tileMapHeight-tempY2, (int)TileType.EMPTY);
+			r.setRect(tileMapWidth-narrowWidth-1, tempY, narrowWidth, tileMapHeight-tempY2, TileType.EMPTY);
 			if (i == 0) { 
-				r.setRect(0, 1, tileMapWidth-narrowWidth-3, tileMapHeight-2, (int)TileType.EMPTY);
-                r.setRect(0, tileMapHeight-4, tileMapWidth-1, 3, (int)TileType.EMPTY);
+				r.setRect(0, 1, tileMapWidth-narrowWidth-3, tileMapHeight-2, TileType.EMPTY);
+                r.setRect(0, tileMapHeight-4, tileMapWidth-1, 3, TileType.EMPTY);
                 r.setTile(0, 0);
                 r.setTile(tileMapWidth-4, tileMapHeight-4, -37, 0, 0);
 				r.setTile(tileMapWidth-4, 2, -36, 3, 1);
@@ -442,7 +442,7 @@ public class IntroRoom : Pathway
 				r.setTile(tileMapWidth-4, tileMapHeight-6, -36, 1, 0);
 			}
 			if (i == cpY-1) { 
-				r.setRect(tileMapWidth-1, 1, 1, tileMapHeight-2, (int)TileType.EMPTY);
+				r.setRect(tileMapWidth-1, 1, 1, tileMapHeight-2, TileType.EMPTY);
 			}
 			
 			rooms.Add(r);
@@ -563,20 +563,20 @@ public class StartRoom : Pathway
 			// rooms[0] is beginRoom, and the loop added rooms for x from -3 up, so list index k
 			// holds x = k-4. Index 5 is x = 1, above the Sapphire shaft. The index only lines up
 			// while beginRoom comes first.
-			rooms[checkpointIndex+4].setRect(6, tileMapHeight-1, 3, 1, (int)TileType.EMPTY);
+			rooms[checkpointIndex+4].setRect(6, tileMapHeight-1, 3, 1, TileType.EMPTY);
 		}
 		if (activeWarps[1]) {
-			rooms[checkpointIndex+5].setRect(4, tileMapHeight-1, 3, 1, (int)TileType.EMPTY);
+			rooms[checkpointIndex+5].setRect(4, tileMapHeight-1, 3, 1, TileType.EMPTY);
 		}
 		if (activeWarps[2]) {
-			rooms[checkpointIndex+6].setRect(2, tileMapHeight-1, 3, 1, (int)TileType.EMPTY);
+			rooms[checkpointIndex+6].setRect(2, tileMapHeight-1, 3, 1, TileType.EMPTY);
 		}
 
 		for (int y = 1; y <= 3; ++y) {
 			if (activeWarps[0]) {
 				Room roomColor1 = new Room(1, y);
 				roomColor1.setRect(0, 0, tileMapWidth, tileMapHeight);
-				roomColor1.setRect(6, 0, 3, tileMapHeight, (int)TileType.EMPTY);
+				roomColor1.setRect(6, 0, 3, tileMapHeight, TileType.EMPTY);
 				if (y == 2) {
 					roomColor1.setWarpPoint(7, tileMapHeight-3, (int)Area.SAPPHIRE);
 				}
@@ -595,7 +595,7 @@ public class StartRoom : Pathway
 			if (activeWarps[1]) {
 				Room roomColor2 = new Room(2, y);
                 roomColor2.setRect(0, 0, tileMapWidth, tileMapHeight);
-                roomColor2.setRect(4, 0, 3, tileMapHeight, (int)TileType.EMPTY);
+                roomColor2.setRect(4, 0, 3, tileMapHeight, TileType.EMPTY);
 				if (y == 2) {
 					roomColor2.setWarpPoint(5, tileMapHeight-3, (int)Area.CITRINE);
 				}
@@ -611,7 +611,7 @@ public class StartRoom : Pathway
 			if (activeWarps[2]) {
 				Room roomColor3 = new Room(3, y);
                 roomColor3.setRect(0, 0, tileMapWidth, tileMapHeight);
-                roomColor3.setRect(2, 0, 3, tileMapHeight, (int)TileType.EMPTY);
+                roomColor3.setRect(2, 0, 3, tileMapHeight, TileType.EMPTY);
 				if (y == 2) {
 					roomColor3.setWarpPoint(3, tileMapHeight-3, (int)Area.EMERALD);
 				}
@@ -651,11 +651,11 @@ public class StartRoom : Pathway
 	}
 
 	public void addHolograms() {
-		rooms[rooms.Count - 1].setRect(tileMapWidth-2, 1, 1, tileMapHeight-2, (int)TileType.SCREEN);
+		rooms[rooms.Count - 1].setRect(tileMapWidth-2, 1, 1, tileMapHeight-2, TileType.SCREEN);
 	}
 
 	public void addBouncers() {
-		rooms[rooms.Count - 1].setTile(8, 9, (int)TileType.PLAYER_BOUNCER);
+		rooms[rooms.Count - 1].setTile(8, 9, TileType.PLAYER_BOUNCER);
 	}
 	public void addSpikes() {
 		rooms[rooms.Count - 1].setSpikes(1, tileMapHeight-3, tileMapWidth-4, 1, 0);
@@ -672,7 +672,7 @@ public class StartRoom : Pathway
 	}
 
 	public void addNaniteCloud() {
-		rooms[rooms.Count - 1].setRect(3, 1, 6, tileMapHeight-3, (int)TileType.PLAYER_INVINCIBILITY);
+		rooms[rooms.Count - 1].setRect(3, 1, 6, tileMapHeight-3, TileType.PLAYER_INVINCIBILITY);
 	}
 }
 
@@ -694,7 +694,7 @@ public class TempleWarpRoom : Pathway
 		Room room = new Room(0, 0);
 		room.setWallsFromEntranceExit(entranceDir, exitDir);
 		room.setRect(3, 1, tileMapWidth-2, 5);
-		room.setRect(0, 0, 3, tileMapHeight, (int)TileType.EMPTY);
+		room.setRect(0, 0, 3, tileMapHeight, TileType.EMPTY);
 		rooms.Add(room);
 
 		//Non-interactive rooms
@@ -708,19 +708,19 @@ public class TempleWarpRoom : Pathway
 		
 		//Teleport rooms
 		Room rightEmptyRoom = new Room(1+roomCount, -1);
-		rightEmptyRoom.setRect(0, 0, tileMapWidth, tileMapHeight, (int)TileType.EMPTY);
+		rightEmptyRoom.setRect(0, 0, tileMapWidth, tileMapHeight, TileType.EMPTY);
 		rightEmptyRoom.setWalls(true, false, false, true);
 		
 		Room rightExitRoom = new Room(1+roomCount, 0);
-		rightExitRoom.setRect(0, 0, tileMapWidth, tileMapHeight, (int)TileType.EMPTY);
+		rightExitRoom.setRect(0, 0, tileMapWidth, tileMapHeight, TileType.EMPTY);
 		rightExitRoom.setWalls(false, false, true, true);
 		
 		Room leftEmptyRoom = new Room(2+roomCount, -1);
-		leftEmptyRoom.setRect(0, 0, tileMapWidth, tileMapHeight, (int)TileType.EMPTY);
+		leftEmptyRoom.setRect(0, 0, tileMapWidth, tileMapHeight, TileType.EMPTY);
 		leftEmptyRoom.setWalls(true, true, false, false);
 		
 		Room leftExitRoom = new Room(2+roomCount, 0);
-		leftExitRoom.setRect(0, 0, tileMapWidth, tileMapHeight, (int)TileType.EMPTY);
+		leftExitRoom.setRect(0, 0, tileMapWidth, tileMapHeight, TileType.EMPTY);
 		leftExitRoom.setWalls(false, true, true, false);
 		leftExitRoom.setWarpPoint(0, 0, warpTarget);
 		
@@ -728,7 +728,7 @@ public class TempleWarpRoom : Pathway
 		leftEmptyRoom.setRect(0, 1, tileMapWidth, 1);
 
 		int checkSize = 6;
-		rightExitRoom.setRect(0, 6, 2, tileMapHeight-7, (int)TileType.EMPTY);
+		rightExitRoom.setRect(0, 6, 2, tileMapHeight-7, TileType.EMPTY);
 		for (int i = 0; i < checkSize; ++i) {
 			// Each row i steps the ledge in by one tile, so the six rows form a staircase. In the
 			// right room it narrows from 6 tiles down to 1.
@@ -757,8 +757,8 @@ public class TempleWarpRoom : Pathway
 		int podThick = 2;
 		// rooms.Count-4 and Count-3 are rightExitRoom and leftExitRoom. Width and height are given
 		// as tileMapHeight-2 and tileMapWidth-podThick-2.
-		rooms[rooms.Count - 4].setRect(2, 0, tileMapHeight-2, tileMapWidth-podThick-2, (int)TileType.EMPTY);
-		rooms[rooms.Count - 3].setRect(0, 0, tileMapHeight-2, tileMapWidth-podThick-2, (int)TileType.EMPTY);
+		rooms[rooms.Count - 4].setRect(2, 0, tileMapHeight-2, tileMapWidth-podThick-2, TileType.EMPTY);
+		rooms[rooms.Count - 3].setRect(0, 0, tileMapHeight-2, tileMapWidth-podThick-2, TileType.EMPTY);
 	}
 }
 
@@ -782,7 +782,7 @@ public class TransitionRoom : Pathway
 			Room room = new Room(0, -i);
 			// Both the height and the shaft length here use tileMapWidth.
 			room.setRect(0, 0, tileMapWidth, tileMapWidth);
-			room.setRect(4, 0, 3, tileMapWidth, (int)TileType.EMPTY); //Fun shaft
+			room.setRect(4, 0, 3, tileMapWidth, TileType.EMPTY); //Fun shaft
 
 			rooms.Add(room);
 		}
@@ -801,13 +801,13 @@ public class TransitionRoom : Pathway
 
 	public void addGitanCoins() {
 		// Count-2 and Count-1 are the two last corridor rooms at y = 1, filled in by typeSetup.
-		rooms[rooms.Count-2].setTile(2, tileMapHeight-5, (int)TileType.FINAL_BOSS_COIN);
-		rooms[rooms.Count-2].setTile(5, 5, (int)TileType.FINAL_BOSS_COIN);
-		rooms[rooms.Count-2].setTile(8, 3, (int)TileType.FINAL_BOSS_COIN);
+		rooms[rooms.Count-2].setTile(2, tileMapHeight-5, TileType.FINAL_BOSS_COIN);
+		rooms[rooms.Count-2].setTile(5, 5, TileType.FINAL_BOSS_COIN);
+		rooms[rooms.Count-2].setTile(8, 3, TileType.FINAL_BOSS_COIN);
 		
-		rooms[rooms.Count-1].setTile(0, 3, (int)TileType.FINAL_BOSS_COIN);
-		rooms[rooms.Count-1].setTile(3, 5, (int)TileType.FINAL_BOSS_COIN);
-		rooms[rooms.Count-1].setTile(6, tileMapHeight-5, (int)TileType.FINAL_BOSS_COIN);
+		rooms[rooms.Count-1].setTile(0, 3, TileType.FINAL_BOSS_COIN);
+		rooms[rooms.Count-1].setTile(3, 5, TileType.FINAL_BOSS_COIN);
+		rooms[rooms.Count-1].setTile(6, tileMapHeight-5, TileType.FINAL_BOSS_COIN);
 	}
 }
 

@@ -818,7 +818,7 @@ public class SpriteManager : MonoBehaviour
 					tempTile.largeTileCol -= galAmount;
 				}
 				
-				float fa = (float)tempTile.largeTileCol/256.0f;
+				float fa = tempTile.largeTileCol/256.0f;
 				tempScript.setColor(new Color(1,1,1,fa));
 				
 				if (tempTile.largeTileCol == 0)
@@ -952,7 +952,7 @@ public class SpriteManager : MonoBehaviour
 				Vector3 pos = new Vector3(firstVal * tileSize + tileSize/2 +  tempX, -secVal * tileSize - tileSize/2 + tempY, tempZ);
 				
 				
-				GameObject obj = Instantiate(bedrockColPrefab[(int)gm.MapManager.CurArea], pos, new Quaternion(0, 0, 0, 0)) as GameObject;
+				GameObject obj = Instantiate(bedrockColPrefab[gm.MapManager.CurArea], pos, new Quaternion(0, 0, 0, 0)) as GameObject;
 				
 				obj.transform.parent = this.transform;
 				
@@ -1052,7 +1052,7 @@ public class SpriteManager : MonoBehaviour
 		else if (isAnimated[thisTile.type+isAnimatedOffset] || (thisTile.hasCoin > 0 && thisTile.type == 0))
 		{
 			newSprite.setAnimatedSprite(getAnimationSprites(thisTile), animationTimes[thisTile.type+isAnimatedOffset], 
-				(int)thisTile.type);
+				thisTile.type);
 			
 			// Scroll moving convey belt...
 			if (thisTile.type == 56)
@@ -1296,15 +1296,15 @@ public class SpriteManager : MonoBehaviour
 		}
 		else if (thisTile.type == 80)
 		{
-			return mineCartSpriteIds[(int)thisTile.largeTileCol, (int)thisTile.largeTileRow];
+			return mineCartSpriteIds[thisTile.largeTileCol, thisTile.largeTileRow];
 		}
 		else if (thisTile.type == -34)
 		{
-			return tutorialFrameSpriteIds[(int)thisTile.largeTileCol, (int)thisTile.largeTileRow];
+			return tutorialFrameSpriteIds[thisTile.largeTileCol, thisTile.largeTileRow];
 		}
 		else if (thisTile.type == -35)
 		{
-			return tutorialCompassSpriteIds[(int)thisTile.largeTileCol, (int)thisTile.largeTileRow];
+			return tutorialCompassSpriteIds[thisTile.largeTileCol, thisTile.largeTileRow];
 		}
 		else if (thisTile.type == -36)
 		{
@@ -1316,19 +1316,19 @@ public class SpriteManager : MonoBehaviour
 		}
 		else if (thisTile.type == -30)
 		{
-			return ladderSpriteIds[(int)thisTile.largeTileCol, (int)thisTile.largeTileRow];
+			return ladderSpriteIds[thisTile.largeTileCol, thisTile.largeTileRow];
 		}
 		else if (thisTile.type == -33)
 		{
-			return lightStringSpriteIds[(int)thisTile.largeTileCol, (int)thisTile.largeTileRow];
+			return lightStringSpriteIds[thisTile.largeTileCol, thisTile.largeTileRow];
 		}
 		else if (thisTile.type == -31)
 		{
-			return elevatorShaftBackgroundBSpriteIds[(int)thisTile.largeTileCol, (int)thisTile.largeTileRow];
+			return elevatorShaftBackgroundBSpriteIds[thisTile.largeTileCol, thisTile.largeTileRow];
 		}
 		else if (thisTile.type == -32)
 		{
-			return elevatorShaftBackgroundASpriteIds[(int)thisTile.largeTileCol, (int)thisTile.largeTileRow];
+			return elevatorShaftBackgroundASpriteIds[thisTile.largeTileCol, thisTile.largeTileRow];
 		}
 		
 		// Default sprite...

@@ -38,7 +38,7 @@ public class Store : MonoBehaviour
     {
         // Camera units per screen pixel. For example, a native height of 640 on a 1280-pixel-high
         // screen gives 0.5, so a 1920-wide screen yields a 960-unit-wide frame.
-        camScale = (float)spriteCamera.nativeResolutionHeight / (float)Screen.height;
+        camScale = (float)spriteCamera.nativeResolutionHeight / Screen.height;
 
         frameSprite.dimensions = new Vector2(Screen.width * camScale, Screen.height * camScale);
         frameSprite.gameObject.transform.position = frameAnchor.transform.position;

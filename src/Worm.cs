@@ -643,10 +643,10 @@ public class Worm {
 		
 		
 		//figure out which tiles the worms head is over
-		int outerX = (int) Mathf.Max(0, (segments[0].pos.x - (hitBoxDirt.width + 2) / 2) / (float) tileSize);
-		int outerY = (int) Mathf.Max(0, (segments[0].pos.y - (hitBoxDirt.height + 2) / 2) / (float) tileSize);
-		int outerW = (int) Mathf.Min(287, (segments[0].pos.x + (hitBoxDirt.width + 2) / 2) / (float) tileSize);
-		int outerH = (int) Mathf.Min(287, (segments[0].pos.y + (hitBoxDirt.height + 2) / 2) / (float) tileSize);
+		int outerX = (int) Mathf.Max(0, (segments[0].pos.x - (hitBoxDirt.width + 2) / 2) / tileSize);
+		int outerY = (int) Mathf.Max(0, (segments[0].pos.y - (hitBoxDirt.height + 2) / 2) / tileSize);
+		int outerW = (int) Mathf.Min(287, (segments[0].pos.x + (hitBoxDirt.width + 2) / 2) / tileSize);
+		int outerH = (int) Mathf.Min(287, (segments[0].pos.y + (hitBoxDirt.height + 2) / 2) / tileSize);
 		
 		
 		// curTile is the room holding the current tile. It is advanced when i or j lands on a

@@ -404,7 +404,7 @@ public class Pathway
 					{
 						// Blend chance grows with distance along the tunnel, squared: e.g. room 2,
 						// column 6 gives (24+6)/60 = 0.5, squared 0.25.
-						float proportionOfWarp = (float)((i*12)+x) / (float)(boundsForTransitionTunnel*12);
+						float proportionOfWarp = (float)((i*12)+x) / (boundsForTransitionTunnel*12);
 						proportionOfWarp = Mathf.Max(0, proportionOfWarp);
 						proportionOfWarp = Mathf.Pow(proportionOfWarp, 2);
 						

@@ -118,8 +118,8 @@ public class RunJobTests
 		TestEngine.Do("run 30");
 		place(gm, 3, 0, 0, 1);
 		place(gm, 5, 0, 0, 2);
-		place(gm, 8, -1, (int)Tile.TileType.ITEM_GAS);
-		place(gm, 12, -1, (int)Tile.TileType.GIANT_COIN);
+		place(gm, 8, -1, Tile.TileType.ITEM_GAS);
+		place(gm, 12, -1, Tile.TileType.GIANT_COIN);
 		TestEngine.Do("hold Right 40");
 		Assert.Equal(6, gm.CoinsCollected);
 		Assert.IsType<GasTank>(gm.CurItem);
