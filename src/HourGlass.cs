@@ -50,11 +50,11 @@ public class HourGlass : Pathway {
                 glassRoom.setRect(11 - slopeSize + j, glassMiddle - j, 1, j * 2, 1);
             }
             if (this.hasCoins) {
-                int x2 = 5;
+                int x = 5;
                 int coinStep = (UnityEngine.Random.value < 0.5) ? 1 : -1;
                 // Five 2-wide coins in a diagonal starting at (5,7), leaning left or right.
                 for (int k = 0; k < 5; k++) {
-                    glassRoom.setRect(x2 + k * coinStep, 7 + k, 2, 1, -10);
+                    glassRoom.setRect(x + k * coinStep, 7 + k, 2, 1, -10);
                 }
             }
         }

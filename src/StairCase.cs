@@ -63,11 +63,11 @@ public class StairCase : Pathway {
                             column[m].setRect(l - n, floorY - passageHeight - m * 12, 1, passageHeight, 0);
                         }
                         if (this.hasCoins) {
-                            int tileInfo2 = (UnityEngine.Random.value < bigCoinChance) ? -11 : -10;
+                            int tileInfo = (UnityEngine.Random.value < bigCoinChance) ? -11 : -10;
                             if (slope == 1) {
-                                column[m].setTile(l - stepWidth / 2, floorY - passageHeight - m * 12 + passageHeight / 2 - 1, tileInfo2);
+                                column[m].setTile(l - stepWidth / 2, floorY - passageHeight - m * 12 + passageHeight / 2 - 1, tileInfo);
                             } else {
-                                column[m].setTile(l - stepWidth / 2, floorY - passageHeight - m * 12 + passageHeight / 2 + 1, tileInfo2);
+                                column[m].setTile(l - stepWidth / 2, floorY - passageHeight - m * 12 + passageHeight / 2 + 1, tileInfo);
                             }
                         }
                     }
