@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>Pause, beating the game, controllers and the debug keys, through the host's scenes.</summary>
-public class PlayJobTests
+public class PlayTests
 {
 	static int count(string name)
 	{

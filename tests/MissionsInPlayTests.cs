@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class MissionJobTests
+public class MissionsInPlayTests
 {
 	/// <summary>Opens the game scene on the saved data as it stands (a new start) and clears the
 	/// welcome picture.</summary>

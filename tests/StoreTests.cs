@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class StoreJobTests
+public class StoreTests
 {
 	static InfoHolder info
 	{

@@ -2,10 +2,10 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The main job through the host's scenes: the welcome picture, the tutorial, a run, a revive,
+/// A run through the host's scenes: the welcome picture, the tutorial, a run, a revive,
 /// the end of a run and what is saved, then play again and a new start of the program.
 /// </summary>
-public class RunJobTests
+public class RunTests
 {
 	/// <summary>Puts something on the tile dx, dy tiles from the player's: a tile type and a coin.</summary>
 	static void place(GameManager gm, int dx, int dy, int type, int coin = 0)
