@@ -827,7 +827,7 @@ public class Player
 	/// </summary>
 	private void freeze( Deque<Deque<Tile>> grid, tilePos at )
 	{
-		if ( !this.HasIceTouch || at.x < 0 || at.y < 0 || at.x >= 288 || at.y >= 288 )
+		if ( !this.HasIceTouch || at.x < 0 || at.y < 0 || at.x >= Constants.GRIDSIZE || at.y >= Constants.GRIDSIZE )
 		{
 			return;
 		}
@@ -871,7 +871,7 @@ public class Player
 		{
 			for ( int y = cy - DRILL_RADIUS; y <= cy + DRILL_RADIUS; y++ )
 			{
-				if ( x < 0 || y < 0 || x >= 288 || y >= 288 || (x - cx) * (x - cx) + (y - cy) * (y - cy) > DRILL_RADIUS * DRILL_RADIUS )
+				if ( x < 0 || y < 0 || x >= Constants.GRIDSIZE || y >= Constants.GRIDSIZE || (x - cx) * (x - cx) + (y - cy) * (y - cy) > DRILL_RADIUS * DRILL_RADIUS )
 				{
 					continue;
 				}
@@ -943,7 +943,7 @@ public class Player
 	{
 		int x = (int)( at.x / this.TileSize );
 		int y = (int)( at.y / this.TileSize );
-		if ( at.x < 0f || at.y < 0f || x >= 288 || y >= 288 )
+		if ( at.x < 0f || at.y < 0f || x >= Constants.GRIDSIZE || y >= Constants.GRIDSIZE )
 		{
 			return null;
 		}
